@@ -1,0 +1,17 @@
+using System.Linq;
+
+namespace Melvefen.WebServices
+{
+    /// <summary>
+    /// Provides registration and deregistration functionality for a access point
+    /// </summary>
+    public interface IAccessPointRegistrationService
+    {
+        /// <summary>
+        /// Deregisters a client from a AccessPoint
+        /// </summary>
+        /// <param name="clientInfo">Client to deregister</param>
+        /// <param name="accessPointInfo">AccessPoint to deregister from</param>
+        void DeregisterFromAccessPoint(Networking.AccessPoint.ClientInfo clientInfo, Networking.AccessPoint.AccessPointInfo accessPointInfo);
+    }
+}

@@ -1,0 +1,13 @@
+namespace DalleVel
+{
+    public class AccessPointRef : Int64BaseType
+    {
+        public AccessPointRef(long Value)
+            : base(Value)
+        {
+        }
+        public AccessPointRef()
+            : base()
+        { }
+    }
+}

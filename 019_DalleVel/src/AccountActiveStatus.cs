@@ -1,0 +1,9 @@
+namespace DalleVel
+{
+    public enum AccountActiveStatus
+    {
+        NewAccount,
+        Active,
+        Suspended
+    }
+}

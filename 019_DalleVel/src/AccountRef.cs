@@ -1,0 +1,17 @@
+namespace DalleVel
+{
+    /// <summary>
+    /// Summary description for AccountRef.
+    /// </summary>
+    public class AccountRef : Int64BaseType
+    {
+        public AccountRef(long Value)
+            : base(Value)
+        {
+        }
+
+        public AccountRef()
+            : base()
+        {}
+    }
+}

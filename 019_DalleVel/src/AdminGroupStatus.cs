@@ -1,0 +1,11 @@
+namespace DalleVel
+{
+    /// <summary>
+    /// Summary description for AdminGroupStatus.
+    /// </summary>
+    public enum AdminGroupStatus
+    {
+        Enabled,
+        Disabled
+    }
+}

@@ -1,0 +1,8 @@
+namespace DalleVel
+{
+    public enum AdminUserStatus
+    {
+        Enabled,
+        Disabled
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace DalleVel
+{
+    [Serializable]
+    public class AssetInfo
+    {
+        public AssetInfo()
+        { }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace DalleVel
+{
+    public class AssetList : List<Asset>
+    {
+        public AssetList()
+            : base()
+        {
+        }
+
+    }
+}

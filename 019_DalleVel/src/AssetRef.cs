@@ -1,0 +1,14 @@
+namespace DalleVel
+{
+    public class AssetRef : Int64BaseType
+    {
+        public AssetRef(long Value)
+            : base(Value)
+        {
+        }
+
+        public AssetRef()
+            : base()
+        { }
+    }
+}

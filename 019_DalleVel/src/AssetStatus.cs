@@ -1,0 +1,11 @@
+namespace DalleVel
+{
+    public enum AssetStatus
+    {
+        Unknown,
+        Available,
+        Blocked,
+        Illegal,
+        UnderReview
+    }
+}

@@ -1,0 +1,37 @@
+namespace DalleVel
+{
+    /// <summary>
+    /// Summary description for AssetTag.
+    /// </summary>
+    public class AssetTag
+    {
+        private AssetTagRef _assetRef;
+        private AssetTagType _tagType;
+        private string _textTag;
+
+        public AssetTagRef AssetTagRef
+        {
+            set { _assetRef = value; }
+            get { return _assetRef; }
+        }
+
+        public AssetTagType TagType
+        {
+            set { _tagType = value; }
+            get { return _tagType; }
+        }
+
+        public string TextTag
+        {
+            set { _textTag = value; }
+            get { return _textTag; }
+        }
+
+        public AssetTag()
+        {
+            _assetRef = new AssetTagRef(-1);
+            _tagType = AssetTagType.Undefined;
+            _textTag = "";
+        }
+    }
+}

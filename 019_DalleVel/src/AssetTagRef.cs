@@ -1,0 +1,14 @@
+namespace DalleVel
+{
+    public class AssetTagRef : Int64BaseType
+    {
+        public AssetTagRef(long Value)
+            : base(Value)
+        {
+        }
+
+        public AssetTagRef()
+            : base()
+        { }
+    }
+}

@@ -1,0 +1,10 @@
+namespace DalleVel
+{
+    public enum AssetTagType
+    {
+        Undefined=-1,
+        Default,
+        Text,
+        Image
+    }
+}

@@ -1,0 +1,9 @@
+namespace DalleVel
+{
+    public enum AssetType
+    {
+        Undefined=0,
+        File,
+        WebPage
+    }
+}

@@ -1,0 +1,8 @@
+namespace DalleVel
+{
+    public class Member
+    {
+        public Member()
+        { }
+    }
+}
