@@ -7,7 +7,7 @@ namespace Melvefen.Serialization
 {
     public class XmlSerializer : ISerializer
     {
-        private IDataCompression.IDataCompressor dataCompressor;
+        private IDataCompressor dataCompressor;
 
         public XmlSerializer()
         {

@@ -13,7 +13,7 @@ namespace Melvefen.Logging
         public DebugConsoleLogger()
         {
             // With no level given, every kind of log entry goes to the debug output.
-            this.LogLevel = Log.LogMessageType.ALL;
+            this.LogLevel = Log.LogMessageType.Debug | Log.LogMessageType.Error | Log.LogMessageType.Exception | Log.LogMessageType.Message | Log.LogMessageType.Warning;
         }
 
         public DebugConsoleLogger(Log.LogMessageType logLevel)
@@ -39,19 +39,19 @@ namespace Melvefen.Logging
 
                 // Each kind is tested on its own, so the level works as a mask: MESSAGE | ERROR
                 // subscribes just those two.
-                if ((logLevel & Log.LogMessageType.MESSAGE) == Log.LogMessageType.MESSAGE)
+                if ((logLevel & Log.LogMessageType.Message) == Log.LogMessageType.Message)
                     Log.MessageReceived += new MessageEventHandler(Log_MessageReceived);
 
-                if ((logLevel & Log.LogMessageType.WARNING) == Log.LogMessageType.WARNING)
+                if ((logLevel & Log.LogMessageType.Warning) == Log.LogMessageType.Warning)
                     Log.WarningReceived += new MessageEventHandler(Log_WarningReceived);
 
-                if ((logLevel & Log.LogMessageType.ERROR) == Log.LogMessageType.ERROR)
+                if ((logLevel & Log.LogMessageType.Error) == Log.LogMessageType.Error)
                     Log.ErrorReceived += new MessageEventHandler(Log_ErrorReceived);
 
-                if ((logLevel & Log.LogMessageType.EXCEPTION) == Log.LogMessageType.EXCEPTION)
+                if ((logLevel & Log.LogMessageType.Exception) == Log.LogMessageType.Exception)
                     Log.ExceptionReceived += new ExceptionEventHandler(Log_ExceptionReceived);
 
-                if ((logLevel & Log.LogMessageType.DEBUG) == Log.LogMessageType.DEBUG)
+                if ((logLevel & Log.LogMessageType.Debug) == Log.LogMessageType.Debug)
                     Log.DebugReceived += new MessageEventHandler(Log_DebugReceived);
             }
         }

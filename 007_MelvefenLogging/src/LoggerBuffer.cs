@@ -21,7 +21,7 @@ namespace Melvefen.Logging
 
 		#region Constructors
 		/// <summary>
-		/// Info and Debug messages are not buffered until LogLevel is set to include them.
+		/// Message and Debug messages are not buffered until LogLevel is set to include them.
 		/// </summary>
 		public LoggerBuffer()
 		{
@@ -55,7 +55,7 @@ namespace Melvefen.Logging
 				Log.DebugReceived -= new MessageEventHandler(Log_DebugReceived);
 
 				// Recreate using new ones
-				if ((this.logLevel & Log.LogMessageType.Info) == Log.LogMessageType.Info)
+				if ((this.logLevel & Log.LogMessageType.Message) == Log.LogMessageType.Message)
 				{
 					// The static event holds a reference to this buffer, keeping it alive while
 					// subscribed.
@@ -88,7 +88,7 @@ namespace Melvefen.Logging
 		#region Private Methods
 		private void Log_MessageReceived(string message)
 		{
-			AddToLog(Log.LogMessageType.Info, message);
+			AddToLog(Log.LogMessageType.Message, message);
 		}
 
 		private void Log_WarningReceived(string message)

@@ -54,8 +54,8 @@ namespace Melvefen.Serialization
         {
             reader.ReadStartElement();
 
-            typeInfo = (TypeInfo)new XmlSerializer(typeof(TypeInfo)).Deserialize(reader);
-            data = (DataBag)new XmlSerializer(typeof(DataBag)).Deserialize(reader);
+            typeInfo = (TypeInfo)new System.Xml.Serialization.XmlSerializer(typeof(TypeInfo)).Deserialize(reader);
+            data = (DataBag)new System.Xml.Serialization.XmlSerializer(typeof(DataBag)).Deserialize(reader);
 
             reader.ReadEndElement();
         }
@@ -63,10 +63,10 @@ namespace Melvefen.Serialization
         public void WriteXml(XmlWriter writer)
         {
             // write the type
-            new XmlSerializer(typeof(TypeInfo)).Serialize(writer, typeInfo);
+            new System.Xml.Serialization.XmlSerializer(typeof(TypeInfo)).Serialize(writer, typeInfo);
 
             // write the datbag version of the object
-            new XmlSerializer(typeof(DataBag)).Serialize(writer, data);
+            new System.Xml.Serialization.XmlSerializer(typeof(DataBag)).Serialize(writer, data);
         }
         #endregion
     }

@@ -88,10 +88,10 @@ namespace Melvefen.Serialization
             Type arrayType = typeof(StringObjectPair[]);
             reader.ReadStartElement(); //"DataBag"
 
-            name = (string)new XmlSerializer(typeof(string)).Deserialize(reader);
-            version = new Version((string)new XmlSerializer(typeof(string)).Deserialize(reader));
+            name = (string)new System.Xml.Serialization.XmlSerializer(typeof(string)).Deserialize(reader);
+            version = new Version((string)new System.Xml.Serialization.XmlSerializer(typeof(string)).Deserialize(reader));
 
-            XmlSerializer serializer = new XmlSerializer(arrayType);
+            System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(arrayType);
             StringObjectPair[] pairs = (StringObjectPair[])serializer.Deserialize(reader);
 
             reader.ReadEndElement(); //"DataBag"
@@ -110,13 +110,13 @@ namespace Melvefen.Serialization
 
             writer.WriteAttributeString("type", pairs.GetType().ToString());
 
-            XmlSerializer serializer;
-            serializer = new XmlSerializer(typeof(string));
+            System.Xml.Serialization.XmlSerializer serializer;
+            serializer = new System.Xml.Serialization.XmlSerializer(typeof(string));
             serializer.Serialize(writer, name);
-            serializer = new XmlSerializer(typeof(string));
+            serializer = new System.Xml.Serialization.XmlSerializer(typeof(string));
             serializer.Serialize(writer, version.ToString());
 
-            serializer = new XmlSerializer(pairs.GetType());
+            serializer = new System.Xml.Serialization.XmlSerializer(pairs.GetType());
             serializer.Serialize(writer, pairs);
         }
         #endregion

@@ -32,16 +32,16 @@ namespace Melvefen.Serialization
         public void ReadXml(XmlReader reader)
         {
             reader.ReadStartElement();
-            TypeInfo typeInfo = (TypeInfo)new XmlSerializer(typeof(TypeInfo)).Deserialize(reader);
+            TypeInfo typeInfo = (TypeInfo)new System.Xml.Serialization.XmlSerializer(typeof(TypeInfo)).Deserialize(reader);
             Type type = ObjectFactory.GetType(typeInfo);
 
-            name = (string)new XmlSerializer(typeof(string)).Deserialize(reader);
+            name = (string)new System.Xml.Serialization.XmlSerializer(typeof(string)).Deserialize(reader);
             
             try
             {
                 if (type != null)
                 {
-                    object obj = new XmlSerializer(type).Deserialize(reader);
+                    object obj = new System.Xml.Serialization.XmlSerializer(type).Deserialize(reader);
                     value = SerializationHelper.Unwrap(obj);
                 }
                 else
@@ -69,13 +69,13 @@ namespace Melvefen.Serialization
             TypeInfo typeInfo = new TypeInfo(valueToSerialize.GetType());
 
             // write the value's type
-            new XmlSerializer(typeof(TypeInfo)).Serialize(writer, typeInfo);
+            new System.Xml.Serialization.XmlSerializer(typeof(TypeInfo)).Serialize(writer, typeInfo);
 
             // write the name of the object
-            new XmlSerializer(typeof(string)).Serialize(writer, name);
+            new System.Xml.Serialization.XmlSerializer(typeof(string)).Serialize(writer, name);
 
             // write the value
-            new XmlSerializer(valueToSerialize.GetType()).Serialize(writer, valueToSerialize);
+            new System.Xml.Serialization.XmlSerializer(valueToSerialize.GetType()).Serialize(writer, valueToSerialize);
         }
         #endregion
     }

@@ -46,17 +46,17 @@ namespace Melvefen.Serialization
             reader.ReadStartElement(); //"TypeInfo"
 
             // read the pertinent data
-            typeName = (string)new XmlSerializer(typeof(string)).Deserialize(reader);
-            assemblySimpleName = (string)new XmlSerializer(typeof(string)).Deserialize(reader);
-            assemblyFullName = (string)new XmlSerializer(typeof(string)).Deserialize(reader);
+            typeName = (string)new System.Xml.Serialization.XmlSerializer(typeof(string)).Deserialize(reader);
+            assemblySimpleName = (string)new System.Xml.Serialization.XmlSerializer(typeof(string)).Deserialize(reader);
+            assemblyFullName = (string)new System.Xml.Serialization.XmlSerializer(typeof(string)).Deserialize(reader);
             reader.ReadEndElement();
         }
 
         void IXmlSerializable.WriteXml(XmlWriter writer)
         {
-            new XmlSerializer(typeof(string)).Serialize(writer, typeName);
-            new XmlSerializer(typeof(string)).Serialize(writer, assemblySimpleName);
-            new XmlSerializer(typeof(string)).Serialize(writer, assemblyFullName);
+            new System.Xml.Serialization.XmlSerializer(typeof(string)).Serialize(writer, typeName);
+            new System.Xml.Serialization.XmlSerializer(typeof(string)).Serialize(writer, assemblySimpleName);
+            new System.Xml.Serialization.XmlSerializer(typeof(string)).Serialize(writer, assemblyFullName);
         }
         #endregion
     }
