@@ -1407,7 +1407,7 @@ namespace LorraRa
 				atag = pf.Taglist[tagcount];
 				if (atag.Length > 100)
 				{
-					atag = atag.Substring(1, 100);
+					atag = atag.Substring(0, 100);
 				}
 				lbTags.Items.Add(atag);
 			}
@@ -1846,7 +1846,7 @@ namespace LorraRa
 					// SelectedValue is the bound ID boxed as an object. This unboxing cast
 					// succeeds only when the ID is stored as a byte.
 					pf.ContentType.ID = (byte)Cmbo_Categories.SelectedValue;
-					pf.ContentType.Description = Cmbo_Categories.SelectedText;
+					pf.ContentType.Description = Cmbo_Categories.Text;
 					pf.ContentType.Type = this.CurrentMediaType;
 					pf.Type = this.CurrentMediaType;
 
