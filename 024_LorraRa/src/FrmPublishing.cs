@@ -1423,7 +1423,7 @@ namespace LorraRa
             {
                 Melvefen.ImageProcessing.ThumbNailCreator tn = new Melvefen.ImageProcessing.ThumbNailCreator();
                 tn.ThumbnailDirectory = this.ThumbnailFolder;
-                this.ThumbnailFileName = tn.SaveImageAsThumbnail(Path.GetFullPath(this.PublishFileName), Path.GetFileName(this.PublishFileName), Path.GetExtension(this.PublishFileName));
+                this.ThumbnailFileName = tn.SaveImageAsThumbnail(Path.GetDirectoryName(this.PublishFileName), Path.GetFileName(this.PublishFileName), Path.GetExtension(this.PublishFileName));
                 if (ThumbnailFileName != "")
                 {
                     pf.Thumbnailpath = this.ThumbnailFileName;
