@@ -1,13 +1,12 @@
 using System;
 using Microsoft.Web.Services3.Security.Tokens;
 using LorraRa.AuthorisationService;
-using Melvefen.WebServices.Authentication;
 using Melvefen.WebServices.Exceptions;
 
 namespace LorraRa
 {
-    public delegate void LogInCompleteHandler(AuthorisationObject authorisationObject, UsernameToken token, bool Result, AuthorisationErrorType errortype);
-    public delegate void LogOutCompleteHandler(AuthorisationObject authorisationObject, UsernameToken token, bool Result);
+    public delegate void LogInCompleteHandler(object source, EventArgs e, bool Result, AuthorisationErrorType errortype);
+    public delegate void LogOutCompleteHandler(object source, EventArgs e, bool Result);
     
     public class AuthorisationObject 
     {
