@@ -55,7 +55,7 @@ namespace Melvefen.WebServer
 						{
 							// This uses the same key expression as ProcessRequest, so the header
 							// names the same published file the body came from.
-							file = _PublishedFiles.GetPublishedFile(Page.Substring(1, Page.IndexOf(".melvefen", StringComparison.CurrentCultureIgnoreCase) + 5).Trim());
+							file = _PublishedFiles.GetPublishedFile(Page.Substring(1, Page.IndexOf(".melvefen", StringComparison.CurrentCultureIgnoreCase) + 8).Trim());
 						}
 						else
 						{
@@ -154,7 +154,8 @@ namespace Melvefen.WebServer
 	
 					// Pages under "/www/" map into the "My Melvefen" folder inside the user's
 					// personal documents folder.
-					string localWWWPath  = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + "My Melvefen\\";
+					string localWWWPath  = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + "\\My Melvefen\\";
+					_responseCode = "200 OK";
 
 					if (Page.StartsWith("/www/", StringComparison.CurrentCultureIgnoreCase))
 					{
@@ -193,17 +194,12 @@ namespace Melvefen.WebServer
 
                     if (_PublishedFiles != null)
                     {
-                        // Only this branch sets the response code. A "/www/" request keeps
-                        // whatever value an earlier request left.
-                        _responseCode = "200 OK";
-
                         int melvefenLetterStartIndex = Page.IndexOf(".melvefen", StringComparison.CurrentCultureIgnoreCase);
                         file = null;
                         if (melvefenLetterStartIndex >= 0)
                         {
-                            // The leading '/' is skipped. The length is taken relative to where
-                            // ".melvefen" was found.
-                            string melvefenArtificalFileName = Page.Substring(1, melvefenLetterStartIndex + 5);
+                            // The leading '/' is skipped; the key runs to the end of ".melvefen".
+                            string melvefenArtificalFileName = Page.Substring(1, melvefenLetterStartIndex + 8);
                             file = _PublishedFiles.GetPublishedFile(melvefenArtificalFileName);
                         }
                         if (file != null) //Melvefen file is returned on the published list

@@ -309,7 +309,7 @@ namespace CyleRia.Client
                         read = _TcpClient.GetStream().EndRead(asyn);
                         if (read > 0)
                         {
-                            bytemem.Write(_ReadArray, 1, 1);
+                            bytemem.Write(_ReadArray, 0, 1);
 
                             bool ExitLoop = false;
 
@@ -317,10 +317,10 @@ namespace CyleRia.Client
                             // bytes are buffered, whichever comes first.
                             while (!ExitLoop && _TcpClient.GetStream().DataAvailable)
                             {
-                                _TcpClient.GetStream().Read(_ReadArray, 1, 1);
-                                bytemem.Write(_ReadArray, 1, 1);
+                                _TcpClient.GetStream().Read(_ReadArray, 0, 1);
+                                bytemem.Write(_ReadArray, 0, 1);
 
-                                if (_ReadArray[1] == 10)
+                                if (_ReadArray[0] == 10)
                                 {
                                     if (!ByteFlip)
                                     {
@@ -347,8 +347,8 @@ namespace CyleRia.Client
                                 MemoryStream datamem = new MemoryStream();
                                 for (i = 0; i <= Tranny.Datalength && _TcpClient.GetStream().DataAvailable; i++)
                                 {
-                                    _TcpClient.GetStream().Read(_ReadArray, 1, 1);
-                                    datamem.Write(_ReadArray, 1, 1);
+                                    _TcpClient.GetStream().Read(_ReadArray, 0, 1);
+                                    datamem.Write(_ReadArray, 0, 1);
                                 }
 
                                 BinaryReader dataread = new BinaryReader(datamem);
@@ -390,7 +390,7 @@ namespace CyleRia.Client
             {
                 lock (_TcpClient.GetStream())
                 {
-                    _TcpClient.GetStream().BeginRead(_ReadArray, 0, 1024, new AsyncCallback(DoStreamReceive), null);
+                    _TcpClient.GetStream().BeginRead(_ReadArray, 0, 1, new AsyncCallback(DoStreamReceive), null);
                 }
             }
             else
@@ -566,7 +566,7 @@ namespace CyleRia.Client
             // connection is dropped.
             if (Tranny != null)
             {
-                if (Tranny.Request_Type == TransmissionPacket.RequestType.Melvefen_Aware)
+                if (Tranny.Request_Type == TransmissionPacket.RequestType.Melvefen)
                 {
 
                     lock (this)
@@ -585,7 +585,7 @@ namespace CyleRia.Client
                     }
 
                 }
-                else if (Tranny.Request_Type == TransmissionPacket.RequestType.Access_Point_Location)
+                else if (Tranny.Request_Type == TransmissionPacket.RequestType.AccessPoint)
                 {
                      // Answers an access point query with a fixed HTTP 200 header and no body. The
                      // MelvefenClient header marks the reply as coming from this client. The
