@@ -338,6 +338,7 @@ namespace CyleRia.Client
                             }
 
 
+                            bytemem.Position = 0;
                             BinaryReader br = new BinaryReader(bytemem);
                             Tranny = new TransmissionPacket(br.ReadBytes((int)bytemem.Length));
 
