@@ -12,6 +12,6 @@ namespace Melvefen.WebServices
         /// </summary>
         /// <param name="clientInfo">Client to deregister</param>
         /// <param name="accessPointInfo">AccessPoint to deregister from</param>
-        void DeregisterFromAccessPoint(Networking.AccessPoint.ClientInfo clientInfo, Networking.AccessPoint.AccessPointInfo accessPointInfo);
+        void DeregisterFromAccessPoint(CyleRia.AccessPoint.ClientInfo clientInfo, CyleRia.AccessPoint.AccessPointInfo accessPointInfo);
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using Melvefen.Logging;
 
 namespace CyleRia.AccessPoint

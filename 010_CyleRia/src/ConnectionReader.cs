@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net.Sockets;
-using CyleRia.Streamer;
 
 namespace CyleRia
 {
@@ -20,7 +19,7 @@ namespace CyleRia
             BinaryReader reader = src.Reader;
             Stream writer = dest.Writer;
 
-            return Streamer.Streamer.Stream(reader, writer, length);
+            return Streamer.Stream(reader, writer, length);
         }
 
         /// <summary>

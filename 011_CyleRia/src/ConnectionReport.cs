@@ -7,7 +7,7 @@ namespace CyleRia
 	{
 		private IPEndPoint address;
 		private States state;
-		public enum States {Unknown, Connected, ConnectionTimedOut, ConnectionRejected, ErrorOccurred}
+		public enum States {Unknown, Connected, ConnectionTimedOut, ConnectionRejected, ErrorOccurred, Error, Successful}
 		
 		public ConnectionReport (IPEndPoint address,States state)
 		{

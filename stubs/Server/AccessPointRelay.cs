@@ -1,0 +1,178 @@
+// Stands in for the product's access point relay. Clients link to it and register with their
+// ClientInfo; a browser's request for http://<username>.<rest>/... is carried to that user's client
+// over a callback connection the client opens, and the response back to the browser.
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using CyleRia;
+using CyleRia.AccessPoint;
+using Melvefen.Client.Messages;
+
+namespace Melvefen.Server
+{
+    public class AccessPointRelay : IDisposable
+    {
+        class Client
+        {
+            public ClientInfo Info;
+            public Connection2 Link;
+            public List<Pending> Pending = new List<Pending>();
+        }
+
+        class Pending
+        {
+            public Connection2 Callback;
+            public ManualResetEvent Ready = new ManualResetEvent(false);
+        }
+
+        readonly IPEndPoint linkEndPoint, httpEndPoint;
+        readonly Func<long, Guid, string> userNameOfSession;
+        readonly Dictionary<string, Client> clients = new Dictionary<string, Client>(StringComparer.OrdinalIgnoreCase);
+        readonly TimeSpan callbackTimeout = TimeSpan.FromSeconds(20);
+        TcpListener linkListener, httpListener;
+        volatile bool running;
+
+        /// <param name="userNameOfSession">Gives the user name of a signed-in session, or null.</param>
+        public AccessPointRelay(IPEndPoint linkEndPoint, IPEndPoint httpEndPoint, Func<long, Guid, string> userNameOfSession)
+        {
+            this.linkEndPoint = linkEndPoint;
+            this.httpEndPoint = httpEndPoint;
+            this.userNameOfSession = userNameOfSession;
+        }
+
+        public void Start()
+        {
+            linkListener = new TcpListener(linkEndPoint);
+            httpListener = new TcpListener(httpEndPoint);
+            linkListener.Start();
+            httpListener.Start();
+            running = true;
+            Accept(linkListener, HandleLink);
+            Accept(httpListener, HandleBrowser);
+        }
+
+        /// <summary>Stops listening and sends every linked client a bye.</summary>
+        public void Stop()
+        {
+            if (!running) return;
+            running = false;
+            linkListener.Stop();
+            httpListener.Stop();
+            Client[] all;
+            lock (clients) { all = new List<Client>(clients.Values).ToArray(); clients.Clear(); }
+            foreach (Client client in all) SayBye(client.Link);
+        }
+
+        public void Dispose() { Stop(); }
+
+        /// <summary>Drops the client of a session, as the access point service's UnregisterClient asks.</summary>
+        public bool Unregister(long userID, Guid sessionID)
+        {
+            Client found = null;
+            lock (clients)
+                foreach (KeyValuePair<string, Client> kv in clients)
+                    if (kv.Value.Info.UserID == userID && kv.Value.Info.SessionID == sessionID) { found = kv.Value; clients.Remove(kv.Key); break; }
+            if (found != null) SayBye(found.Link);
+            return found != null;
+        }
+
+        void Accept(TcpListener listener, Action<Connection2> handle)
+        {
+            Thread thread = new Thread(() =>
+            {
+                while (running)
+                {
+                    TcpClient tcpClient;
+                    try { tcpClient = listener.AcceptTcpClient(); } catch (Exception) { continue; }
+                    Connection2 connection = new Connection2();
+                    connection.Connect(tcpClient);
+                    new Thread(() => { try { handle(connection); } catch (Exception) { connection.Close(); } }) { IsBackground = true }.Start();
+                }
+            });
+            thread.IsBackground = true;
+            thread.Start();
+        }
+
+        /// <summary>
+        /// A new connection names its client with a ClientInfo: with a browser's request waiting
+        /// for that client it is the callback, else it is the client's link and registers it.
+        /// </summary>
+        void HandleLink(Connection2 connection)
+        {
+            ClientInfo info = MelvefenConnectionMessenger.ReadObject(connection, HttpMessageReader.ReadHeader(connection)) as ClientInfo;
+            string userName = info == null ? null : userNameOfSession(info.UserID, info.SessionID);
+            if (userName == null) { connection.Close(); return; }
+
+            Client client;
+            lock (clients)
+            {
+                if (clients.TryGetValue(userName, out client) && client.Info.Equals(info) && client.Pending.Count > 0)
+                {
+                    Pending pending = client.Pending[0];
+                    client.Pending.RemoveAt(0);
+                    pending.Callback = connection;
+                    pending.Ready.Set();
+                    return;
+                }
+                client = new Client { Info = info, Link = connection };
+                clients[userName] = client;
+            }
+            MelvefenConnectionMessenger.WriteResponseOK(connection);
+
+            while (running)
+            {
+                HttpHeader header = HttpMessageReader.ReadHeader(connection);
+                if (header == null || MelvefenConnectionMessenger.ReadObject(connection, header) is Bye) break;
+                MelvefenConnectionMessenger.WriteResponseOK(connection);
+            }
+            lock (clients)
+                if (clients.ContainsKey(userName) && clients[userName] == client) clients.Remove(userName);
+            connection.Close();
+        }
+
+        void HandleBrowser(Connection2 browser)
+        {
+            HttpHeader request = HttpMessageReader.ReadHeader(browser);
+            string host = request == null ? null : request.GetHeader("Host");
+            string userName = host == null ? "" : host.Split('.', ':')[0];
+            Pending pending = new Pending();
+            Client client;
+            lock (clients)
+            {
+                if (clients.TryGetValue(userName, out client))
+                    client.Pending.Add(pending);
+            }
+            if (client == null) { Respond(browser, "404", "Not Found"); return; }
+
+            MelvefenConnectionMessenger.WriteObject(client.Link, client.Info);
+            if (!pending.Ready.WaitOne(callbackTimeout, false))
+            {
+                lock (clients) client.Pending.Remove(pending);
+                Respond(browser, "504", "Gateway Timeout");
+                return;
+            }
+            BrowserToWebServerJoin.JoinForOneMessage(browser, pending.Callback, request);
+            pending.Callback.Close();
+            browser.Close();
+        }
+
+        static void Respond(Connection2 browser, string code, string message)
+        {
+            HttpHeader header = new HttpHeader(HttpHeader.HTTPMessageType.Response);
+            header.ResponseCode = code;
+            header.ResponseMessage = message;
+            header.ContentLength = 0;
+            header.StreamToConnection(browser);
+            browser.Flush();
+            browser.Close();
+        }
+
+        static void SayBye(Connection2 link)
+        {
+            try { MelvefenConnectionMessenger.WriteObject(link, new Bye()); } catch (Exception) { }
+            link.Close();
+        }
+    }
+}
