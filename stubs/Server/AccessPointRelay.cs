@@ -1,6 +1,7 @@
-// Stands in for the product's access point relay. Clients link to it and register with their
-// ClientInfo; a browser's request for http://<username>.<rest>/... is carried to that user's client
-// over a callback connection the client opens, and the response back to the browser.
+// Stands in for the product's access point relay. On one port it takes clients' links (HTTP POST
+// frames from "Melvefen" carrying a ClientInfo, which registers the client) and browsers' requests for
+// http://<username>.<rest>/...; it asks that user's client for a callback, carries the request over
+// the callback connection the client opens and the response back to the browser.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -10,9 +11,9 @@ using CyleRia;
 using CyleRia.AccessPoint;
 using Melvefen.Client.Messages;
 
-namespace Melvefen.Server
+namespace StandIn
 {
-    public class AccessPointRelay : IDisposable
+    public class AccessPointRelay
     {
         class Client
         {
@@ -27,30 +28,24 @@ namespace Melvefen.Server
             public ManualResetEvent Ready = new ManualResetEvent(false);
         }
 
-        readonly IPEndPoint linkEndPoint, httpEndPoint;
+        readonly TcpListener listener;
         readonly Func<long, Guid, string> userNameOfSession;
         readonly Dictionary<string, Client> clients = new Dictionary<string, Client>(StringComparer.OrdinalIgnoreCase);
         readonly TimeSpan callbackTimeout = TimeSpan.FromSeconds(20);
-        TcpListener linkListener, httpListener;
         volatile bool running;
 
-        /// <param name="userNameOfSession">Gives the user name of a signed-in session, or null.</param>
-        public AccessPointRelay(IPEndPoint linkEndPoint, IPEndPoint httpEndPoint, Func<long, Guid, string> userNameOfSession)
+        /// <param name="userNameOfSession">The user name of a signed-in session, or null.</param>
+        public AccessPointRelay(IPEndPoint endPoint, Func<long, Guid, string> userNameOfSession)
         {
-            this.linkEndPoint = linkEndPoint;
-            this.httpEndPoint = httpEndPoint;
+            listener = new TcpListener(endPoint);
             this.userNameOfSession = userNameOfSession;
         }
 
         public void Start()
         {
-            linkListener = new TcpListener(linkEndPoint);
-            httpListener = new TcpListener(httpEndPoint);
-            linkListener.Start();
-            httpListener.Start();
+            listener.Start();
             running = true;
-            Accept(linkListener, HandleLink);
-            Accept(httpListener, HandleBrowser);
+            new Thread(Accept) { IsBackground = true, Name = "AccessPointRelay" }.Start();
         }
 
         /// <summary>Stops listening and sends every linked client a bye.</summary>
@@ -58,50 +53,49 @@ namespace Melvefen.Server
         {
             if (!running) return;
             running = false;
-            linkListener.Stop();
-            httpListener.Stop();
+            listener.Stop();
             Client[] all;
             lock (clients) { all = new List<Client>(clients.Values).ToArray(); clients.Clear(); }
             foreach (Client client in all) SayBye(client.Link);
         }
 
-        public void Dispose() { Stop(); }
-
         /// <summary>Drops the client of a session, as the access point service's UnregisterClient asks.</summary>
-        public bool Unregister(long userID, Guid sessionID)
+        public void Unregister(long userID, Guid sessionID)
         {
             Client found = null;
             lock (clients)
                 foreach (KeyValuePair<string, Client> kv in clients)
                     if (kv.Value.Info.UserID == userID && kv.Value.Info.SessionID == sessionID) { found = kv.Value; clients.Remove(kv.Key); break; }
             if (found != null) SayBye(found.Link);
-            return found != null;
         }
 
-        void Accept(TcpListener listener, Action<Connection2> handle)
+        void Accept()
         {
-            Thread thread = new Thread(() =>
+            while (running)
             {
-                while (running)
-                {
-                    TcpClient tcpClient;
-                    try { tcpClient = listener.AcceptTcpClient(); } catch (Exception) { continue; }
-                    Connection2 connection = new Connection2();
-                    connection.Connect(tcpClient);
-                    new Thread(() => { try { handle(connection); } catch (Exception) { connection.Close(); } }) { IsBackground = true }.Start();
-                }
-            });
-            thread.IsBackground = true;
-            thread.Start();
+                TcpClient tcpClient;
+                try { tcpClient = listener.AcceptTcpClient(); } catch (Exception) { continue; }
+                Connection2 connection = new Connection2();
+                connection.Connect(tcpClient);
+                new Thread(() => { try { Handle(connection); } catch (Exception) { connection.Close(); } }) { IsBackground = true }.Start();
+            }
+        }
+
+        void Handle(Connection2 connection)
+        {
+            HttpHeader header = HttpMessageReader.ReadHeader(connection);
+            if (header.Method == "POST" && header.GetHeader("User-Agent") == "Melvefen")
+                HandleClient(connection, MelvefenConnectionMessenger.ReadObject(connection, header) as ClientInfo);
+            else
+                HandleBrowser(connection, header);
         }
 
         /// <summary>
-        /// A new connection names its client with a ClientInfo: with a browser's request waiting
-        /// for that client it is the callback, else it is the client's link and registers it.
+        /// With a browser's request waiting for this client the connection is its callback, else it
+        /// is the client's link: registered, it is read until a bye, and pings are answered.
         /// </summary>
-        void HandleLink(Connection2 connection)
+        void HandleClient(Connection2 connection, ClientInfo info)
         {
-            ClientInfo info = MelvefenConnectionMessenger.ReadObject(connection, HttpMessageReader.ReadHeader(connection)) as ClientInfo;
             string userName = info == null ? null : userNameOfSession(info.UserID, info.SessionID);
             if (userName == null) { connection.Close(); return; }
 
@@ -117,9 +111,9 @@ namespace Melvefen.Server
                     return;
                 }
                 client = new Client { Info = info, Link = connection };
-                clients[userName] = client;
+                if (running) clients[userName] = client;
             }
-            MelvefenConnectionMessenger.WriteResponseOK(connection);
+            if (!running) { SayBye(connection); return; }
 
             while (running)
             {
@@ -132,18 +126,15 @@ namespace Melvefen.Server
             connection.Close();
         }
 
-        void HandleBrowser(Connection2 browser)
+        void HandleBrowser(Connection2 browser, HttpHeader request)
         {
-            HttpHeader request = HttpMessageReader.ReadHeader(browser);
-            string host = request == null ? null : request.GetHeader("Host");
+            string host = request.GetHeader("Host");
             string userName = host == null ? "" : host.Split('.', ':')[0];
             Pending pending = new Pending();
             Client client;
             lock (clients)
-            {
                 if (clients.TryGetValue(userName, out client))
                     client.Pending.Add(pending);
-            }
             if (client == null) { Respond(browser, "404", "Not Found"); return; }
 
             MelvefenConnectionMessenger.WriteObject(client.Link, client.Info);

@@ -34,6 +34,7 @@ namespace StandIn
 
         /// <summary>The session the access point list hands out with the relay.</summary>
         public readonly Guid RelaySessionID = Guid.NewGuid();
+        public readonly AccessPointRelay Relay;
 
         public StandInServer(string address, int port, int relayPort, string dataDirectory)
         {
@@ -42,15 +43,17 @@ namespace StandIn
             this.address = address;
             this.relayPort = relayPort;
             this.dataDirectory = dataDirectory;
+            Relay = new AccessPointRelay(new IPEndPoint(IPAddress.Parse(address), relayPort), (user, id) => { Session s = FindSession(id); return s != null && s.UserID == user ? s.Username : null; });
         }
 
         public void Start()
         {
             listener.Start();
+            Relay.Start();
             new Thread(Serve) { IsBackground = true, Name = "StandInServer" }.Start();
         }
 
-        public void Stop() { listener.Close(); }
+        public void Stop() { listener.Close(); Relay.Stop(); }
 
         /// <summary>The signed-in session with this ID, or null.</summary>
         public Session FindSession(Guid sessionID)
@@ -147,8 +150,11 @@ namespace StandIn
                     Check(call);
                     return E("AccessPoint", E("ID", 1), E("IPAddress", address), E("Port", relayPort), E("SessionID", RelaySessionID));
                 case "SetAccessPointArrayUnavailable":
+                    Check(call);
+                    return null;
                 case "UnregisterClient":
                     Check(call);
+                    Relay.Unregister(long.Parse(Arg(call, "userId")), new Guid(Arg(call, "sessionId")));
                     return null;
                 case "PopulateProfile":
                     {
