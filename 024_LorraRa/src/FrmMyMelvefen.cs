@@ -10,7 +10,6 @@ using Melvefen.Client.Settings;
 using Melvefen.Logging;
 using System.Diagnostics;
 using Gui;
-using ContentServer;
 
 namespace LorraRa
 {
