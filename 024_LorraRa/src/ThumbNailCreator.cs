@@ -31,7 +31,8 @@ namespace Melvefen.ImageProcessing
                     double scale = Math.Min(1.0, (double)MaxSize / Math.Max(image.Width, image.Height));
                     int width = Math.Max(1, (int)(image.Width * scale));
                     int height = Math.Max(1, (int)(image.Height * scale));
-                    string thumbnail = Path.Combine(_thumbnailDirectory, Guid.NewGuid().ToString("N") + extension);
+                    // Image.FromFile and Image.Save take the path as it is, so it uses this system's separator.
+                    string thumbnail = Path.Combine(_thumbnailDirectory.Replace('\\', Path.DirectorySeparatorChar), Guid.NewGuid().ToString("N") + extension);
                     using (Image small = image.GetThumbnailImage(width, height, null, IntPtr.Zero))
                     {
                         small.Save(thumbnail, image.RawFormat);
