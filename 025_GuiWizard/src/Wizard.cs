@@ -29,7 +29,6 @@ namespace Gui.Wizard {
             AddButton(btnFinish, "btnFinish", "&Finish", 368, delegate { Finish(); });
             AddButton(btnNext, "btnNext", "&Next >", 368, delegate { Step(1); });
             AddButton(btnCancel, "btnCancel", "Cancel", 456, delegate { ParentForm.Close(); });
-            btnFinish.Visible = false;
             Controls.Add(pnlButtons);
         }
 
