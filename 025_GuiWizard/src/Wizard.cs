@@ -93,6 +93,8 @@ namespace Gui.Wizard {
             foreach (WizardPage p in _pages)
                 p.Visible = p == page;
             btnBack.Enabled = _pages.IndexOf(page) > 0;
+            // Finish takes Next's place: a hidden button is not moved when the form's size changes.
+            btnFinish.Bounds = btnNext.Bounds;
             btnNext.Visible = !page.IsFinishPage;
             btnFinish.Visible = page.IsFinishPage;
             page.OnShow(this, fromNext);
