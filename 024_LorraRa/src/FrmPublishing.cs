@@ -1742,6 +1742,10 @@ namespace LorraRa
 		/// </summary>
 		private void FrmPublishing_Load(object sender, System.EventArgs e)
 		{
+			// Load belongs to the first showing only; Mono raises it again when ShowInTaskbar
+			// makes the window anew.
+			if (this.authobj != null)
+				return;
 			this.HideApp();
 
 			this.Cmbo_Categories.SelectedIndex = 0;
