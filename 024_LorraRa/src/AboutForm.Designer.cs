@@ -13,6 +13,7 @@ namespace LorraRa
             this.BtnOK = new System.Windows.Forms.Button();
             this.SuspendLayout();
             this.LblProduct.AutoSize = true;
+            this.LblProduct.UseMnemonic = false;
             this.LblProduct.Font = new System.Drawing.Font("Tahoma", 12F, System.Drawing.FontStyle.Bold);
             this.LblProduct.Location = new System.Drawing.Point(16, 16);
             this.LblVersion.AutoSize = true;
