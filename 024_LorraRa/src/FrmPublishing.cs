@@ -1252,7 +1252,8 @@ namespace LorraRa
   
 		/// <summary>
 		/// HideApp runs before InitializeComponent, and reading Handle forces the window to be
-		/// created early. UserInstance needs a handle before the form has been shown.
+		/// created early, once it has its size (Mono keeps the size a minimized window was made
+		/// with). UserInstance needs a handle before the form has been shown.
 		/// </summary>
 		public FrmPublishing()
 		{
@@ -1260,9 +1261,9 @@ namespace LorraRa
 
 			HideApp();//For app start up
 
-			instance = new UserInstance(this.Handle);
-
 			InitializeComponent();
+
+			instance = new UserInstance(this.Handle);
 
 			SMcMaster.TabOrderManager a = new SMcMaster.TabOrderManager(this);
 			a.SetTabOrder(SMcMaster.TabOrderManager.TabScheme.AcrossFirst);
