@@ -34,7 +34,7 @@ namespace Tests
             Directory.Delete(dir, true);
         }
 
-        static int FreePort()
+        internal static int FreePort()
         {
             TcpListener l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
@@ -216,6 +216,40 @@ namespace Tests
             Assert.False(ws.ProcessRequest("/4823.MELVEFEN"));
             Assert.False(ws.ProcessRequest("/www/../secret.txt"));
             Assert.False(ws.ProcessRequest("/www/%2e%2e/secret.txt"));
+        }
+    }
+}
+
+namespace Tests
+{
+    public class ConnectToProfileTests : IClassFixture<StandInServerFixture>
+    {
+        public ConnectToProfileTests(StandInServerFixture fixture) { }
+
+        [Fact]
+        public void ConnectToProfileConnectsToTheSignedInUsersListener()
+        {
+            int peerPort = ListenerTests.FreePort();
+            ConnectionManager peer = new ConnectionManager(peerPort);
+            ConnectionManager manager = new ConnectionManager(ListenerTests.FreePort());
+            ManualResetEvent accepted = new ManualResetEvent(false), signedIn = new ManualResetEvent(false);
+            peer.OnNewIncomingConnection += c => accepted.Set();
+            LorraRa.AuthorisationObject auth = new LorraRa.AuthorisationObject();
+            auth.LogInComplete += (s, e, result, error) => signedIn.Set();
+            try
+            {
+                auth.LogIn("bob", "melvefen", Guid.NewGuid(), "127.0.0.1", peerPort);
+                Assert.True(signedIn.WaitOne(10000));
+
+                Assert.Single(manager.ConnectToProfile(new ProfileRef(auth.UserID)));
+                Assert.True(accepted.WaitOne(5000), "the profile's listener got no connection");
+                Assert.Null(manager.ConnectToProfile(new ProfileRef(999)));
+            }
+            finally
+            {
+                manager.CloseDownConnections();
+                peer.CloseDownConnections();
+            }
         }
     }
 }
