@@ -206,6 +206,9 @@ namespace LorraRa
 
                 lvSharedFiles.Sorting = sortOrder1;
                 lvAdverts.Sorting = sortOrder2;
+                // Sorting None drops a list's ListViewItemSorter, so the shared sorter is put back.
+                lvSharedFiles.ListViewItemSorter = lvwColumnSorter;
+                lvAdverts.ListViewItemSorter = lvwColumnSorter;
             }
         }
 

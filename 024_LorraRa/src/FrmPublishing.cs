@@ -1742,6 +1742,8 @@ namespace LorraRa
 		/// </summary>
 		private void FrmPublishing_Load(object sender, System.EventArgs e)
 		{
+			// Mono raises Load again whenever ShowInTaskbar recreates the window; the work is done once.
+			if (this.authobj != null) return;
 			this.HideApp();
 
 			this.Cmbo_Categories.SelectedIndex = 0;
