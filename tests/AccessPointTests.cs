@@ -16,16 +16,9 @@ namespace Tests
 {
     public class AccessPointTests : IClassFixture<StandInServerFixture>
     {
-        static int FreePort()
-        {
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int p = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return p;
-        }
+        static int FreePort() { return ListenerTests.FreePort(); }
 
-        static AuthorisationObject SignIn(int listenPort)
+        internal static AuthorisationObject SignIn(int listenPort)
         {
             AuthorisationObject auth = new AuthorisationObject();
             ManualResetEvent done = new ManualResetEvent(false);

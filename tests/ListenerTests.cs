@@ -232,15 +232,11 @@ namespace Tests
             int peerPort = ListenerTests.FreePort();
             ConnectionManager peer = new ConnectionManager(peerPort);
             ConnectionManager manager = new ConnectionManager(ListenerTests.FreePort());
-            ManualResetEvent accepted = new ManualResetEvent(false), signedIn = new ManualResetEvent(false);
+            ManualResetEvent accepted = new ManualResetEvent(false);
             peer.OnNewIncomingConnection += c => accepted.Set();
-            LorraRa.AuthorisationObject auth = new LorraRa.AuthorisationObject();
-            auth.LogInComplete += (s, e, result, error) => signedIn.Set();
             try
             {
-                auth.LogIn("bob", "melvefen", Guid.NewGuid(), "127.0.0.1", peerPort);
-                Assert.True(signedIn.WaitOne(10000));
-
+                LorraRa.AuthorisationObject auth = AccessPointTests.SignIn(peerPort);
                 Assert.Single(manager.ConnectToProfile(new ProfileRef(auth.UserID)));
                 Assert.True(accepted.WaitOne(5000), "the profile's listener got no connection");
                 Assert.Null(manager.ConnectToProfile(new ProfileRef(999)));
