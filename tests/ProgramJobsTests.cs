@@ -306,7 +306,8 @@ namespace Tests
                 Assert.True(app.On(() => ((ToolStripItem)Get(my, button)).Enabled));
                 app.Later((Action)(() => ((ToolStripItem)Get(my, button)).PerformClick()));
                 Assert.StartsWith("Are you sure you want to " + (button == "BtnPublishPublication" ? "republish" : "unpublish"), app.Answer(DialogResult.Yes));
-                Assert.Equal(button == "BtnPublishPublication", Until(() => app.On(() => (bool?)pf.Published)));
+                bool published = button == "BtnPublishPublication";
+                Assert.True(Until(() => app.On(() => pf.Published == published)));
             }
 
             Func<bool> mailed = app.Opens("mailto:?subject=Hey, Check out my Melvefen published file.  Follow the URL to download it&body=http://alice.localhost:3004/" + pf.URL);
