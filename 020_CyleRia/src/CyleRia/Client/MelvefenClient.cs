@@ -224,10 +224,16 @@ namespace CyleRia.Client
                          }
                          break;
                  }
-                // Starts the receive loop. Each DoReceive call re-arms it unless the connection is
-                // dropped.
-                _Socket.BeginReceive(_ReadArray, 0, 1, SocketFlags.None, new AsyncCallback(DoReceive), null);
-              
+        }
+
+        /// <summary>
+        /// Starts the receive loop of a client made from a Socket, once its owner has wired its
+        /// events and published list, so that a request sent at once finds them. Each DoReceive
+        /// call re-arms it unless the connection is dropped.
+        /// </summary>
+        public void StartReceiving()
+        {
+            _Socket.BeginReceive(_ReadArray, 0, 1, SocketFlags.None, new AsyncCallback(DoReceive), null);
         }
         /// <summary>
         /// creates a new client from a existing TcpClient object

@@ -131,6 +131,7 @@ namespace CyleRia.Listener
                             // the next accept.
                             _onNewConnection(CL);
                         }
+                        CL.StartReceiving();
 
                     }
                     catch (Exception e)
