@@ -407,6 +407,40 @@ namespace Tests
             app.Start();
         }
 
+        /// <summary>Whether Mono's X11 driver has the form's window mapped, whatever Visible reads.</summary>
+        static bool Mapped(Control c)
+        {
+            Type hwnd = typeof(Control).Assembly.GetType("System.Windows.Forms.Hwnd");
+            return (bool)hwnd.GetProperty("Mapped").GetValue(hwnd.GetMethod("ObjectFromHandle").Invoke(null, new object[] { c.Handle }));
+        }
+
+        [Fact]
+        public void PublishingWindowIsOutOfViewAfterStartAndFinishAndTheTrayThenOffersPublishNowAndLogOut()
+        {
+            app.Exit();
+            app.Start();
+            FrmPublishing main = app.SignedIn();
+            Func<bool> hiddenAndOffered = () => app.On(() =>
+            {
+                ProgramFixture.Call(main, "MnuPopup_Opening", null, new System.ComponentModel.CancelEventArgs());
+                return !main.Visible && !Mapped(main) && ((ToolStripMenuItem)app.Field("Mnu_Publish_Now")).Enabled && ((ToolStripMenuItem)app.Field("mnu_LogOut")).Enabled;
+            });
+            Until(hiddenAndOffered);
+            Publish("hidden.txt", false, "hidden");
+            Until(hiddenAndOffered);
+        }
+
+        [Fact]
+        public void TrayClickWhileTheWindowIsHiddenOpensTheMenu()
+        {
+            FrmPublishing main = app.SignedIn();
+            ContextMenuStrip menu = (ContextMenuStrip)app.Field("MnuPopup");
+            Until(() => app.On(() => !main.Visible));
+            app.On(() => ProgramFixture.Call(main, "TrayNotifyIcon_Click", main, EventArgs.Empty));
+            Assert.True(app.On(() => menu.Visible));
+            app.On(() => menu.Close());
+        }
+
         [Fact]
         public void TagsSplitOnCommasWithoutDuplicatesUpToThirty()
         {

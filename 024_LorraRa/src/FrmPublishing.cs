@@ -1271,6 +1271,7 @@ namespace LorraRa
 			this.diskLogger = new DiskLogger();
 			this.diskLogger.Start();
 			this.FormClosed += new FormClosedEventHandler(FrmPublishing_FormClosed);
+			this.Shown += new EventHandler(FrmPublishing_Shown);
 
 
 			AppSettingsObject appSettings = new AppSettingsObject();
@@ -1323,6 +1324,15 @@ namespace LorraRa
 			{
 				DoLogOut(AuthorisationErrorType.notKnown);
 			}
+		}
+
+		/// <summary>
+		/// Load's HideApp comes before the window is first shown, and Mono maps it all the same
+		/// once the events of its showing are handled: hiding it after them keeps it out of view.
+		/// </summary>
+		private void FrmPublishing_Shown(object sender, EventArgs e)
+		{
+			this.BeginInvoke(new MethodInvoker(this.HideApp));
 		}
 
 		public void HideApp()
@@ -1490,9 +1500,7 @@ namespace LorraRa
 				}
 				else
 				{
-					this.WindowState = FormWindowState.Minimized;
-					this.Hide();
-					this.ShowInTaskbar = false;
+					this.HideApp();
 				}
 				this.AppExiting = true;
 			}
@@ -3195,12 +3203,12 @@ namespace LorraRa
 		}
 
         /// <summary>
-        /// Publish and Log Out are offered only while the wizard is minimized and no publish is in
-        /// progress.
+        /// Publish and Log Out are offered only while the wizard is minimized or hidden and no
+        /// publish is in progress.
         /// </summary>
         private void MnuPopup_Opening(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            this.Mnu_Publish_Now.Enabled = ((this.WindowState == FormWindowState.Minimized) && (PublishingInProgress == false));
+            this.Mnu_Publish_Now.Enabled = ((this.WindowState == FormWindowState.Minimized || !this.Visible) && (PublishingInProgress == false));
             this.mnu_LogOut.Enabled = this.Mnu_Publish_Now.Enabled;
         }
 
@@ -3389,8 +3397,13 @@ namespace LorraRa
         {
             if (!this.Visible && !this._dblclicking)
             {
-                // Calling the private method ShowContextMenu using reflection
-                this.TrayNotifyIcon.GetType().InvokeMember("ShowContextMenu", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, TrayNotifyIcon, null);
+                // Calling the private method ShowContextMenu using reflection; where NotifyIcon has
+                // none (Mono), the menu is shown here unless the right button has opened it already
+                System.Reflection.MethodInfo showContextMenu = this.TrayNotifyIcon.GetType().GetMethod("ShowContextMenu", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                if (showContextMenu != null)
+                    showContextMenu.Invoke(TrayNotifyIcon, null);
+                else if (!this.MnuPopup.Visible)
+                    this.MnuPopup.Show(Cursor.Position);
             }
         }
 
