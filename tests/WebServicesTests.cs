@@ -15,13 +15,20 @@ namespace Tests
     public class StandInServerFixture : IDisposable
     {
         public readonly string Data = Path.Combine(Path.GetTempPath(), "lorrara-ws-" + Guid.NewGuid());
-        private readonly StandInServer server;
+        private StandInServer server;
 
         public StandInServerFixture()
         {
             Directory.CreateDirectory(Data);
             foreach (string file in new[] { "users.txt", "content.xml", "version.xml" })
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(Data, file));
+            Restart();
+        }
+
+        /// <summary>Stops the server, if one runs, and starts a new one on the same data folder.</summary>
+        public void Restart()
+        {
+            if (server != null) server.Stop();
             // The program's service settings name 127.0.0.1:3003.
             server = new StandInServer("127.0.0.1", 3003, 3004, Data);
             server.Start();
@@ -155,6 +162,16 @@ namespace Tests
             Wait(done);
             Assert.Equal(pf.Webreference, deleted);
             Assert.DoesNotContain(Synchronise(publisher), f => f.Webreference == pf.Webreference);
+        }
+
+        [Fact]
+        public void PublishedItemsAndLastWebReferenceOutlastARestart()
+        {
+            PublishedFile pf = Publish(Publisher(), "kept");
+            fixture.Restart();
+            PublishServiceObject publisher = Publisher();
+            Assert.Equal("kept", Synchronise(publisher).Single(f => f.Webreference == pf.Webreference).Title);
+            Assert.Equal(pf.Webreference + 1, Publish(publisher, "next").Webreference);
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 // Stands in for the product's web services (sign-in, publishing, version control, access point list and profile
 // information), which can't be had: one HttpListener answering SOAP 1.1 document/literal calls in the shape the
-// client proxies send and read. Users, content types and ratings, and the released version come from data files.
+// client proxies send and read. Users, content types and ratings, and the released version come from data files;
+// each user's published items and the last web reference given are kept in published.xml in the data directory.
 using System;
 using System.Collections.Generic;
 using System.Configuration;
@@ -43,6 +44,12 @@ namespace StandIn
             this.address = address;
             this.relayPort = relayPort;
             this.dataDirectory = dataDirectory;
+            if (File.Exists(Store))
+            {
+                XElement saved = XElement.Load(Store);
+                lastWebReference = (long)saved.Attribute("LastWebReference");
+                foreach (XElement user in saved.Elements("User")) items[(long)user.Attribute("ID")] = user.Elements().ToList();
+            }
             Relay = new AccessPointRelay(new IPEndPoint(IPAddress.Parse(address), relayPort), (user, id) => { Session s = FindSession(id); return s != null && s.UserID == user ? s.Username : null; });
         }
 
@@ -123,6 +130,7 @@ namespace StandIn
                         Field(item, "WebReference").Value = (++lastWebReference).ToString();
                         Field(item, "Published").Value = "true";
                         list.Add(item);
+                        Save();
                         return lastWebReference;
                     }
                 case "UpdateContent":
@@ -133,10 +141,12 @@ namespace StandIn
                         int index = list.FindIndex(x => Field(x, "WebReference").Value == reference);
                         if (index < 0) throw new ArgumentException("No published item " + reference);
                         list[index] = item;
+                        Save();
                         return reference;
                     }
                 case "DeleteContent":
                     Items(Check(call)).RemoveAll(x => Field(x, "WebReference").Value == Arg(call, "webReference"));
+                    Save();
                     return Arg(call, "webReference");
                 case "GetUserContent":
                     return Items(Check(call)).Select(x => new XElement(x)).ToList();
@@ -195,6 +205,15 @@ namespace StandIn
             List<XElement> list;
             if (!items.TryGetValue(session.UserID, out list)) items[session.UserID] = list = new List<XElement>();
             return list;
+        }
+
+        string Store { get { return Path.Combine(dataDirectory, "published.xml"); } }
+
+        /// <summary>Writes the last web reference and each user's items to published.xml.</summary>
+        void Save()
+        {
+            new XElement("Published", new XAttribute("LastWebReference", lastWebReference),
+                items.Select(u => new XElement("User", new XAttribute("ID", u.Key), u.Value.Select(x => new XElement(x))))).Save(Store);
         }
 
         /// <summary>The caller's session; a fault when userId and sessionId name no signed-in session.</summary>
