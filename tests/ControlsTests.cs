@@ -108,6 +108,8 @@ namespace Tests
                 Assert.Equal(new DateTime(2008, 5, 1).ToString("dd MMMM yyyy"), viewer.Controls["LblDatePublished"].Text);
                 Assert.Equal("", viewer.Controls["LblExpiryDate"].Text);
                 Assert.NotNull(((PictureBox)viewer.Controls["ImgAvatar"]).Image);
+                foreach (string name in new[] { "LblTitle", "LblFileName", "LblFileType", "LblCategory", "LblDatePublished", "LblRestricted" })
+                    Assert.True(Inked(viewer.Controls[name]), name + " draws no text");
                 Control closer = viewer.Controls["PnlCloser"];
                 ((Button)closer.Controls["BtnBack"]).PerformClick();
                 viewer.BackButtonEnabled = true;
@@ -116,6 +118,18 @@ namespace Tests
                     ((Button)closer.Controls[name]).PerformClick();
             }
             Assert.Equal(new[] { "BtnBack", "BtnForward", "BtnClose" }, clicks);
+        }
+
+        private static bool Inked(Control control)
+        {
+            using (Bitmap bitmap = new Bitmap(control.Width, control.Height))
+            {
+                control.DrawToBitmap(bitmap, new Rectangle(Point.Empty, control.Size));
+                for (int x = 0; x < bitmap.Width; x++)
+                    for (int y = 0; y < bitmap.Height; y++)
+                        if (bitmap.GetPixel(x, y).GetBrightness() < 0.5f) return true;
+            }
+            return false;
         }
 
         [Fact]
