@@ -110,6 +110,10 @@ namespace Tests
                 Assert.NotNull(((PictureBox)viewer.Controls["ImgAvatar"]).Image);
                 foreach (string name in new[] { "LblTitle", "LblFileName", "LblFileType", "LblCategory", "LblDatePublished", "LblRestricted" })
                     Assert.True(Inked(viewer.Controls[name]), name + " draws no text");
+                Assert.False(viewer.Controls["LblExpiryDate"].Visible);
+                viewer.DisplaySummary(null, "Bike", "bike.jpg", "Advert", "For sale", "4822.melvefen",
+                    new DateTime(2008, 5, 1), new DateTime(2008, 6, 1), false, new List<string>(), "");
+                Assert.True(viewer.Controls["LblExpiryDateHead"].Visible && Inked(viewer.Controls["LblExpiryDate"]));
                 Control closer = viewer.Controls["PnlCloser"];
                 ((Button)closer.Controls["BtnBack"]).PerformClick();
                 viewer.BackButtonEnabled = true;

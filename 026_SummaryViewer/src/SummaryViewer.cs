@@ -142,10 +142,11 @@ namespace SummaryViewer
             }
 
             //Expiry Date
+            // The expiry label and its heading start hidden; they show only for a date, as an
+            // advert passes, and hide again for DateTime.MinValue, as a file passes.
+            LblExpiryDateHead.Visible = LblExpiryDate.Visible = ExpiryDate > DateTime.MinValue;
             if (ExpiryDate > DateTime.MinValue)
             {
-                // The expiry label and its heading both start hidden, so this text is not seen
-                // unless they are made visible.
                 LblExpiryDate.Text = ExpiryDate.ToString("dd MMMM yyyy");
             }
             else
