@@ -269,9 +269,8 @@ namespace Tests
 
             SummaryViewer.SummaryViewer viewer = (SummaryViewer.SummaryViewer)Get(my, "VwrContentSummary");
             Func<string> shown = () => app.On(() => ProgramFixture.Find<Label>(viewer, "LblTitle").Text);
-            Select(files, 0);
-            Click(my, "BtnPreviewPane");
             Select(files, 1);
+            Click(my, "BtnPreviewPane");
             Assert.Equal(titles()[1], shown());
             Assert.False(app.On(() => ((SplitContainer)Get(my, "SpContFiles")).Panel2Collapsed));
             app.On(() => ProgramFixture.Find<Button>(viewer, "BtnBack").PerformClick());

@@ -838,6 +838,9 @@ namespace LorraRa
                 else SpContAdverts.Panel2Collapsed = false;
                 (sender as ToolStripButton).Checked = !(sender as ToolStripButton).Checked;
             }
+
+            // Opening the pane shows the active list's selected row, as a selection change does.
+            if ((sender as ToolStripButton).Checked) lvSharedFiles_SelectedIndexChanged(ControlMyMelvefen.SelectedTab == PgeFiles ? lvSharedFiles : lvAdverts, e);
         }
 
         private void VwrSummary_BackButtonClick(object sender, EventArgs e)
