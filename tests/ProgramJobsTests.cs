@@ -286,6 +286,9 @@ namespace Tests
             FrmMyMelvefen my = app.MyMelvefen;
             ListView files = (ListView)Get(my, "lvSharedFiles");
             Func<int> row = () => app.On(() => Rows(my, "lvSharedFiles").FindIndex(r => r.Last() == pf.UniqueID.ToString()));
+            // The service's answer rebuilds the lists, dropping the selection, so each step waits for it.
+            int answered = 0;
+            app.On(() => ((PublishServiceObject)app.Field("_Publisher")).UpdatingComplete += (s, e, p, w) => answered++);
 
             Select(files, row());
             Click(my, "BtnEditPublication");
@@ -297,16 +300,17 @@ namespace Tests
                 ProgramFixture.Find<Button>(wizard, "btnNext").PerformClick();
                 ProgramFixture.Find<Button>(wizard, "btnFinish").PerformClick();
             });
-            Until(() => app.On(() => Rows(my, "lvSharedFiles").Any(r => r[1] == "Charlie live")));
+            Until(() => app.On(() => answered == 1 && Rows(my, "lvSharedFiles").Any(r => r[1] == "Charlie live")));
 
             foreach (string button in new[] { "BtnUnPublishPublication", "BtnPublishPublication" })
             {
+                int before = app.On(() => answered);
                 Select(files, row());
                 Assert.True(app.On(() => ((ToolStripItem)Get(my, button)).Enabled));
                 app.Later((Action)(() => ((ToolStripItem)Get(my, button)).PerformClick()));
                 Assert.StartsWith("Are you sure you want to " + (button == "BtnPublishPublication" ? "republish" : "unpublish"), app.Answer(DialogResult.Yes));
                 bool published = button == "BtnPublishPublication";
-                Assert.True(Until(() => app.On(() => pf.Published == published)));
+                Assert.True(Until(() => app.On(() => answered > before && pf.Published == published)));
             }
 
             Func<bool> mailed = app.Opens("mailto:?subject=Hey, Check out my Melvefen published file.  Follow the URL to download it&body=http://alice.localhost:3004/" + pf.URL);
@@ -435,8 +439,8 @@ namespace Tests
             FrmPublishing main = app.SignedIn();
             ContextMenuStrip menu = (ContextMenuStrip)app.Field("MnuPopup");
             Until(() => app.On(() => !main.Visible));
-            app.On(() => ProgramFixture.Call(main, "TrayNotifyIcon_Click", main, EventArgs.Empty));
-            Assert.True(app.On(() => menu.Visible));
+            // A window the sign-in shows may take the focus late and close the menu, so the click is repeated until it shows.
+            Until(() => app.On(() => { ProgramFixture.Call(main, "TrayNotifyIcon_Click", main, EventArgs.Empty); return menu.Visible; }));
             app.On(() => menu.Close());
         }
 
