@@ -2472,11 +2472,13 @@ namespace LorraRa
 				AppExiting = false;
 				this.CloseForm();
 			}
-			if (this.accessPointManager != null)
+			// An error thread may log out at the same time (a call in flight when the session
+			// ends), so the manager is taken at once and stopped by one of them only.
+			AccessPointManager manager = Interlocked.Exchange(ref this.accessPointManager, null);
+			if (manager != null)
 			{
-				this.accessPointManager.Stop();
-				this.accessPointManager.Dispose();
-				this.accessPointManager = null;
+				manager.Stop();
+				manager.Dispose();
 				this.accessPointListProvider = null;
 			}
 
