@@ -140,6 +140,7 @@ namespace Tests
                 byte[] body;
                 string header = Request(Get("/www/" + name), out body);
                 Assert.StartsWith("HTTP/1.1 200 OK\r\n", header);
+                Assert.Equal("text/html", Field(header, "Content-Type"));
                 Assert.Equal("<p>hello</p>", Encoding.ASCII.GetString(body));
             }
             finally

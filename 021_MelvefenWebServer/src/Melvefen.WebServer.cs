@@ -182,6 +182,7 @@ namespace Melvefen.WebServer
 							// FileShare.ReadWrite lets other programs keep the file open while it
 							// is served. The caller owns this stream and must close it.
 							_response = new FileStream(Page, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+							_contentType = FileExtensionHelper.GetHeaderTypeForExtension(Page);
 							Log.Message("WebserverClass : ProcessRequest.  WWW Page served: " + Page);
 							return true; 
 						}
