@@ -161,6 +161,22 @@ namespace Tests
         }
 
         [Fact]
+        public void InboundMessageWithCrLfLinesKeepsItsBody()
+        {
+            List<string> got = new List<string>();
+            manager.OnConnectionDataRecieved += (c, data) => { lock (got) { got.Add((string)data); Monitor.PulseAll(got); } };
+            using (TcpClient c = Connect(port))
+            {
+                byte[] msg = Encoding.ASCII.GetBytes("POST /x/fetch.aspx HTTP/1.1\r\nDestination: peer\r\nData-length: 5\r\n\r\nhello");
+                c.GetStream().Write(msg, 0, msg.Length);
+                lock (got)
+                    while (got.Count == 0)
+                        Assert.True(Monitor.Wait(got, 5000), "no message");
+            }
+            Assert.Equal("Message to peer: hello", got[0]);
+        }
+
+        [Fact]
         public void CloseDownConnectionsStopsListening()
         {
             Connect(port).Close();

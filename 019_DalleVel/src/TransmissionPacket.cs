@@ -73,7 +73,7 @@ namespace DalleVel
             {
                 if (startIndex >= 0 && gone == false)
                 {
-                    packetHeader_line_wip = packetHeader.Substring(oldIndex + 1, startIndex - (oldIndex + 1));
+                    packetHeader_line_wip = packetHeader.Substring(oldIndex + 1, startIndex - (oldIndex + 1)).TrimEnd('\r');
                     oldIndex = startIndex;
                     startIndex = packetHeader.IndexOf("\n", startIndex + 1);
                 }

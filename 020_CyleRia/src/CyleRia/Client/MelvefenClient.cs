@@ -319,8 +319,9 @@ namespace CyleRia.Client
 
                             bool ExitLoop = false;
 
-                            // The header ends at two line-feed bytes in a row, or when no more
-                            // bytes are buffered, whichever comes first.
+                            // The header ends at two line-feed bytes in a row (a carriage
+                            // return between them is passed over), or when no more bytes are
+                            // buffered, whichever comes first.
                             while (!ExitLoop && _TcpClient.GetStream().DataAvailable)
                             {
                                 _TcpClient.GetStream().Read(_ReadArray, 0, 1);
@@ -337,7 +338,7 @@ namespace CyleRia.Client
                                         ExitLoop = true;
                                     }
                                 }
-                                else
+                                else if (_ReadArray[0] != 13)
                                 {
                                     ByteFlip = false;
                                 }
@@ -466,8 +467,9 @@ namespace CyleRia.Client
                                 loopcount++;
                                 bytemem.Write(_ReadArray, 0, 1);
 
-                                // Only two line-feed bytes in a row end the header. Any other byte
-                                // between them, including a carriage return, clears ByteFlip.
+                                // Only two line-feed bytes in a row end the header. A carriage
+                                // return between them is passed over, so "\r\n\r\n" ends it too;
+                                // any other byte between them clears ByteFlip.
                                 if (_ReadArray[0] == 10)
                                 {
                                     if (!ByteFlip)
@@ -480,7 +482,7 @@ namespace CyleRia.Client
                                         ExitLoop = true;
                                     }
                                 }
-                                else
+                                else if (_ReadArray[0] != 13)
                                 {
                                     ByteFlip = false;
                                 }
