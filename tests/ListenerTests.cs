@@ -186,23 +186,38 @@ namespace Tests
         }
 
         [Fact]
-        public void OutboundConnectionReadsPeerMessage()
+        public void OutboundConnectionReadsPeerMessagesAndIsReused()
         {
             TcpListener peer = new TcpListener(IPAddress.Loopback, 0);
             peer.Start();
             try
             {
-                string got = null;
-                ManualResetEvent received = new ManualResetEvent(false);
-                manager.OnConnectionDataRecieved += (c, data) => { got = (string)data; received.Set(); };
+                List<string> got = new List<string>();
+                manager.OnConnectionDataRecieved += (c, data) => { lock (got) { got.Add((string)data); Monitor.PulseAll(got); } };
                 manager.ConnectToAccessPoint(new List<AccessPoint> { new AccessPoint((IPEndPoint)peer.LocalEndpoint, new AccessPointRef()) });
                 using (TcpClient other = peer.AcceptTcpClient())
                 {
+                    // The same access point again, in a new endpoint object, finds the open connection.
+                    manager.ConnectToAccessPoint(new List<AccessPoint> { new AccessPoint((IPEndPoint)peer.LocalEndpoint, new AccessPointRef()) });
+                    Assert.Equal(1, manager.ConnectionCount);
+                    // A message without data, then two with data as Send(TransmissionPacket) writes them, in one go.
+                    MemoryStream msgs = new MemoryStream();
                     byte[] msg = Encoding.ASCII.GetBytes("POST /fetch.aspx\nDestination: peer\n\n");
-                    other.GetStream().Write(msg, 0, msg.Length);
-                    Assert.True(received.WaitOne(5000), "no message");
+                    msgs.Write(msg, 0, msg.Length);
+                    foreach (string data in new[] { "hello", "world" })
+                    {
+                        TransmissionPacket packet = new TransmissionPacket();
+                        packet.Destination = "peer";
+                        packet.Data = data;
+                        msg = packet.ToArray();
+                        msgs.Write(msg, 0, msg.Length);
+                    }
+                    other.GetStream().Write(msgs.ToArray(), 0, (int)msgs.Length);
+                    lock (got)
+                        while (got.Count < 3)
+                            Assert.True(Monitor.Wait(got, 5000), "no message");
                 }
-                Assert.Equal("Message to peer: ", got);
+                Assert.Equal(new[] { "Message to peer: ", "Message to peer: hello", "Message to peer: world" }, got);
             }
             finally { peer.Stop(); }
         }

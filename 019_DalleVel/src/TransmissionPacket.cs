@@ -154,6 +154,7 @@ namespace DalleVel
                         case "":
                             //loops around the while loop n' doesnt care about anything after it
                             gone = true;
+                            this._data = packetHeader.Substring(oldIndex + 1);
                             break;
                     }
                 }
@@ -235,7 +236,6 @@ namespace DalleVel
 
             story.Append(delimiter);
             story.Append(_data);
-            story.Append(delimiter);
 
             outputBytes = story.ToString();
 

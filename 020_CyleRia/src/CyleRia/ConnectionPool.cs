@@ -315,9 +315,9 @@ namespace CyleRia
                 // MelvefenClient objects.
                 foreach (CyleRia.Client.MelvefenClient item in this._ConnectionList)
                 {
-                    // On IPEndPoint, == compares references, so only the same endpoint instance
-                    // counts as already connected.
-                    if (item.EndPoint == EndPoint)
+                    // Equals compares address and port, so an endpoint object made afresh for a
+                    // peer already connected finds that connection.
+                    if (EndPoint.Equals(item.EndPoint))
                     {
                         Connection = item;
                         break;

@@ -353,15 +353,16 @@ namespace CyleRia.Client
                             {
                                 long i = 0;
                                 MemoryStream datamem = new MemoryStream();
-                                for (i = 0; i <= Tranny.Datalength && _TcpClient.GetStream().DataAvailable; i++)
+                                for (i = 0; i < Tranny.Datalength && _TcpClient.GetStream().DataAvailable; i++)
                                 {
                                     _TcpClient.GetStream().Read(_ReadArray, 0, 1);
                                     datamem.Write(_ReadArray, 0, 1);
                                 }
 
+                                datamem.Position = 0;
                                 BinaryReader dataread = new BinaryReader(datamem);
 
-                                Tranny.Data = dataread.ReadString();
+                                Tranny.Data = Encoding.GetEncoding(BaseInformation.DefaultEncoding).GetString(dataread.ReadBytes((int)datamem.Length));
                             }
 
                         }//no end of message so drop stream
@@ -382,7 +383,7 @@ namespace CyleRia.Client
                     OkToStream = false;
 
                 }
-                else
+                else if (OkToStream)
                 {
                     ProcessMessage(Tranny);
                 }
