@@ -177,6 +177,26 @@ namespace Tests
         }
 
         [Fact]
+        public void PoolWithoutWebRequestHandlerServesABrowser()
+        {
+            Publish("holiday", "beach.png", new byte[] { 1 }, 4821);
+            int poolPort = FreePort();
+            CyleRia.ConnectionPool pool = new CyleRia.ConnectionPool(poolPort);
+            pool.PublishedFiles = list;
+            try
+            {
+                using (TcpClient c = Connect(poolPort))
+                {
+                    c.ReceiveTimeout = 5000;
+                    byte[] req = Encoding.ASCII.GetBytes(Get("/"));
+                    c.GetStream().Write(req, 0, req.Length);
+                    Assert.Equal("HTTP/1.1 200 OK", new StreamReader(c.GetStream()).ReadLine());
+                }
+            }
+            finally { pool.CloseDownConnections(); }
+        }
+
+        [Fact]
         public void CloseDownConnectionsStopsListening()
         {
             Connect(port).Close();

@@ -157,13 +157,13 @@ namespace CyleRia
                 }
                 else
                 {
-                    throw new ConnectionPoolException("1", "Cannot Listen on port 0");
+                    throw new ConnectionPoolException("Cannot Listen on port 0", "1");
                 }
 
             }
             catch (System.Net.Sockets.SocketException e)
             {
-                throw new ConnectionPoolException("2", e.Message);
+                throw new ConnectionPoolException(e.Message, "2");
             }
         }
 
@@ -177,7 +177,7 @@ namespace CyleRia
         {
             if(source is CyleRia.Client.MelvefenClient)
             {
-                ((CyleRia.Client.MelvefenClient)source).OnWebRequestRecieved += new DelegateOnWebRequestRecieved(this._onWebRequestRecieved);
+                ((CyleRia.Client.MelvefenClient)source).OnWebRequestRecieved += this._onWebRequestRecieved;
                 ((CyleRia.Client.MelvefenClient)source).PublishedFiles = _PublishedFiles;
                 // The count and _ConnectionID always move together. After two connects and one
                 // disconnect, both are 1.
@@ -220,7 +220,7 @@ namespace CyleRia
         {
             if (source is CyleRia.Client.MelvefenClient)
             {
-                ((CyleRia.Client.MelvefenClient)source).OnWebRequestRecieved += new DelegateOnWebRequestRecieved(this._onWebRequestRecieved);
+                ((CyleRia.Client.MelvefenClient)source).OnWebRequestRecieved += this._onWebRequestRecieved;
                 ((CyleRia.Client.MelvefenClient)source).PublishedFiles = _PublishedFiles;
                 lock (this)
                 {
@@ -336,7 +336,6 @@ namespace CyleRia
                             CL.OnOutgoingConnected += new CyleRia.Client.DelegateOnClientConnected(this.ClientSocketOutgoingConnect);
                             CL.OnDataRecieved += new CyleRia.Client.DelegateOnClientDataRecieved(this.ClientSocketDataRecieved);
                             CL.OnDisconnected += new CyleRia.Client.DelegateOnClientDisconnected(this.ClientSocketDisconnect);
-                            CL.OnWebRequestRecieved += new DelegateOnWebRequestRecieved(this._onWebRequestRecieved);
                             ClientSocketOutgoingConnect(CL);
                             return CL;
                         }
