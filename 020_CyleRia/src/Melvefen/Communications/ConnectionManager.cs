@@ -285,15 +285,15 @@ namespace Melvefen.Communications
                 List<IPEndPoint> EndPointList = new List<IPEndPoint>();
                 if (TargetProfileFound!=null)
                 {
-                    // Candidate addresses are checked in this order: internal, external, then each
-                    // access point. Each add requires an empty list, so only the first non-empty
-                    // address ends up in EndPointList. A malformed address makes IPAddress.Parse
-                    // throw a FormatException, which is not caught here.
+                    // Candidate addresses are added in this order: internal, external, then each
+                    // access point, and the pool tries them all, keeping the first that connects.
+                    // A malformed address makes IPAddress.Parse throw a FormatException, which is
+                    // not caught here.
                     if (TargetProfileFound.InternalIPAddress != "")
                     {
                         IPEndPoint Endpoint = new IPEndPoint(IPAddress.Parse(TargetProfileFound.InternalIPAddress), TargetProfileFound.InternalIPPort);
 
-                        if (Endpoint != null && EndPointList.Count == 0)
+                        if (Endpoint != null)
                         {
                             EndPointList.Add(Endpoint);
                         }
@@ -304,7 +304,7 @@ namespace Melvefen.Communications
                     {
                         IPEndPoint Endpoint = new IPEndPoint(IPAddress.Parse(TargetProfileFound.ExternalIPAddress), TargetProfileFound.ExternalIPPort);
 
-                        if (Endpoint != null && EndPointList.Count == 0)
+                        if (Endpoint != null)
                         {
                             EndPointList.Add(Endpoint);
                         }
@@ -318,7 +318,7 @@ namespace Melvefen.Communications
                             {
                                 IPEndPoint Endpoint = new IPEndPoint(IPAddress.Parse(ap.IPaddress), ap.IPport);
 
-                                if (Endpoint != null && EndPointList.Count == 0)
+                                if (Endpoint != null)
                                 {
                                     EndPointList.Add(Endpoint);
                                 }
