@@ -36,12 +36,13 @@ namespace CyleRia.UPnP
                     // Protocol, before they are overwritten. If removing it throws, Open returns
                     // false and the new mapping is never added.
                     Close();
-                    this.Port = mapPort;
-                    this.Protocol = protocol;
 
                     // External and internal port are the same. The protocol string is the enum
-                    // name, "TCP" or "UDP".
-                    Router.StaticPortMappingCollection.Add(mapPort, Protocol.ToString(), mapPort, ipAddr.ToString(), true, mapName);
+                    // name, "TCP" or "UDP". Port and Protocol are recorded only once the router
+                    // has taken the mapping, so a refused add leaves nothing for Close to remove.
+                    Router.StaticPortMappingCollection.Add(mapPort, protocol.ToString(), mapPort, ipAddr.ToString(), true, mapName);
+                    this.Port = mapPort;
+                    this.Protocol = protocol;
                     
                     // Firewall errors are swallowed, so Open returns true once the router mapping
                     // exists, whether or not the firewall rule was added.
