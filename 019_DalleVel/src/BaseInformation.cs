@@ -24,8 +24,8 @@ namespace DalleVel
 
         public static string GetDateTimeString()
         {
-            
-            return DateTime.Now.ToLongDateString().Replace(" ", "_") + DateTime.Now.ToLongTimeString() + DateTime.Now.Millisecond.ToString();
+            DateTime now = DateTime.Now;
+            return now.ToLongDateString().Replace(" ", "_") + now.ToLongTimeString() + now.Millisecond.ToString();
         }
 
         public static string GetFixedPositionIPAddress(string IPAddress)

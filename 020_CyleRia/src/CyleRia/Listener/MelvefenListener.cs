@@ -140,6 +140,8 @@ namespace CyleRia.Listener
                     }
 
             }
+            // Releases the port also when Stop ran before the listener above was made.
+            this._Listener.Stop();
         }
 
         private void DoWebRequestRecieved(object source, string request)
@@ -181,11 +183,13 @@ namespace CyleRia.Listener
         #region Control Methods
         /// <summary>
         /// Stopping the listener first unblocks AcceptSocket, which throws and is logged. The loop
-        /// exits once the event is set.
+        /// exits once the event is set. Before the listener thread has made its listener, only the
+        /// event is set, and that thread stops the listener when it sees it.
         /// </summary>
         public override void Stop()
         {
-            this._Listener.Stop();
+            if (this._Listener != null)
+                this._Listener.Stop();
             this._EventStopThread.Set();
         }
         #endregion
