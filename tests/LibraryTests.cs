@@ -97,10 +97,29 @@ namespace Tests
                 Log.Debug("not admitted " + marker);
                 logger.Stop();
             }
+            // With no level in the configuration, the default level writes errors.
+            using (DiskLogger logger = new DiskLogger())
+            {
+                logger.LogFileDirectory = folder;
+                Log.Error("default " + marker);
+                logger.WriteLogToDisk();
+            }
             string directory = Path.Combine(Path.GetDirectoryName(typeof(DiskLogger).Assembly.Location), folder);
             string text = string.Join("", Array.ConvertAll(Directory.GetFiles(directory), File.ReadAllText));
             Assert.Contains("mt=\"Message\">" + marker + "</Log>", text);
+            Assert.Contains("mt=\"Error\">default " + marker + "</Log>", text);
             Assert.DoesNotContain("not admitted", text);
+
+            // A log folder that cannot be made (a file is in its way) gives up the batch instead of hanging.
+            File.WriteAllText(Path.Combine(directory, "file"), "");
+            using (DiskLogger logger = new DiskLogger())
+            {
+                logger.LogFileDirectory = folder + "/file/logs";
+                Log.Error("unwritable " + marker);
+                Thread writer = new Thread(logger.WriteLogToDisk) { IsBackground = true };
+                writer.Start();
+                Assert.True(writer.Join(10000), "the disk logger hangs");
+            }
         }
     }
 }

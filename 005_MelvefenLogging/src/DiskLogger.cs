@@ -16,7 +16,7 @@ namespace Melvefen.Logging
 		string relativeLogFileDirectory = DEFAULT_LOG_DIRECTORY;
 		TimeSpan loggingTimeInterval = TimeSpan.FromSeconds(10);
 
-		Log.LogMessageType DEFAULT_LOG_LEVEL;
+		Log.LogMessageType DEFAULT_LOG_LEVEL = Log.LogMessageType.Error | Log.LogMessageType.Exception | Log.LogMessageType.Warning;
 		Thread loggingThread;
 		bool isDisposed = false;
 		FileStream logFileStream = null;
@@ -231,8 +231,10 @@ namespace Melvefen.Logging
 				catch (Exception)
 				{
 					// Marks the next GetLogFilename call to skip existing files, so a locked file
-					// is left for a new suffixed one. The loop ends only on a successful open or a
-					// null name.
+					// is left for a new suffixed one. If that new file cannot be opened either, the
+					// failure lasts (e.g. no write permission) and null is returned.
+					if (noFileNameFound)
+						return null;
 					noFileNameFound = true;
 					try
 					{
