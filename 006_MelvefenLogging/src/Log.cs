@@ -69,34 +69,39 @@ namespace Melvefen.Logging
 
         public static void Message(string s)
         {
-            // The field is read again for the invoke, so a listener removed on another thread
-            // between the check and the call can leave it null and throw.
-            if (messageHandler != null)
-                messageHandler(s);
+            // The field is read once, so a listener removed on another thread between the check
+            // and the call cannot leave it null.
+            MessageEventHandler handler = messageHandler;
+            if (handler != null)
+                handler(s);
         }
 
         public static void Warning(string s)
         {
-            if (warningHandler != null)
-                warningHandler(s);
+            MessageEventHandler handler = warningHandler;
+            if (handler != null)
+                handler(s);
         }
 
         public static void Error(string s)
         {
-            if (errorHandler != null)
-                errorHandler(s);
+            MessageEventHandler handler = errorHandler;
+            if (handler != null)
+                handler(s);
         }
 
         public static void Exception(string s, Exception ex)
         {
-            if (exceptionHandler != null)
-                exceptionHandler(s, ex);
+            ExceptionEventHandler handler = exceptionHandler;
+            if (handler != null)
+                handler(s, ex);
         }
 
         public static void Debug(string s)
         {
-            if (debugHandler != null)
-                debugHandler(s);
+            MessageEventHandler handler = debugHandler;
+            if (handler != null)
+                handler(s);
         }
 
         public static long GetUniqueNumber()
