@@ -45,6 +45,23 @@ namespace Tests
         }
 
         [Fact]
+        public void BaggedArrayAndNullValueComeBack()
+        {
+            // An array bagged in memory, without the XML round trip, keeps its elements.
+            PublishedFile[] files = { new PublishedFile { Title = "one" }, new PublishedFile { Title = "two" } };
+            BaggableArrayWrapper copy = (BaggableArrayWrapper)new BaggedObject(new BaggableArrayWrapper(files)).Object;
+            Assert.Equal(new[] { "one", "two" }, Array.ConvertAll(copy.BaggableArray, f => ((PublishedFile)f).Title));
+
+            // A pair with a null value is written and read back as null.
+            System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(StringObjectPair));
+            StringWriter xml = new StringWriter();
+            serializer.Serialize(xml, new StringObjectPair("empty", null));
+            StringObjectPair pair = (StringObjectPair)serializer.Deserialize(new StringReader(xml.ToString()));
+            Assert.Equal("empty", pair.Name);
+            Assert.Null(pair.Value);
+        }
+
+        [Fact]
         public void DeserializeRejectsBytesThatAreNoSerializedObject()
         {
             Assert.ThrowsAny<Exception>(() => BaggableSerializer.Deserialize(new byte[] { 1, 2, 3, 4, 5 }));

@@ -34,7 +34,7 @@ namespace Melvefen.Serialization
 
             theArray = Array.CreateInstance(elementType, count) as IBaggable[];
             for (int i = 0; i < count; i++)
-                theArray[i] = databag[i.ToString()] as IBaggable;
+                theArray[i] = SerializationHelper.Unwrap(databag[i.ToString()]) as IBaggable;
         }
 
         #region IBaggable Members

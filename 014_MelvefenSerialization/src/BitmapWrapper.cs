@@ -22,9 +22,9 @@ namespace Melvefen.Serialization
         { 
             get 
             { 
+                // The stream stays open: the image reads from it for as long as it is used.
                 MemoryStream stream = new MemoryStream(data);
                 Image image = Image.FromStream(stream);
-                stream.Close();
 
                 return image; 
             } 

@@ -34,6 +34,10 @@ namespace Melvefen.Serialization
             reader.ReadStartElement();
             TypeInfo typeInfo = (TypeInfo)new System.Xml.Serialization.XmlSerializer(typeof(TypeInfo)).Deserialize(reader);
             Type type = ObjectFactory.GetType(typeInfo);
+            // Only the kinds of value that WriteXml writes are read; any other type the document
+            // names is skipped as an unknown one.
+            if (type != null && !IsReadableType(type.IsArray ? type.GetElementType() : type))
+                type = null;
 
             name = (string)new System.Xml.Serialization.XmlSerializer(typeof(string)).Deserialize(reader);
             
@@ -64,9 +68,10 @@ namespace Melvefen.Serialization
 
         public void WriteXml(XmlWriter writer)
         {
-            // Wrap the object, since can't be serialized as-is
+            // Wrap the object, since can't be serialized as-is; a null value is written as a nil object
             object valueToSerialize = SerializationHelper.Wrap(value);
-            TypeInfo typeInfo = new TypeInfo(valueToSerialize.GetType());
+            Type valueType = valueToSerialize == null ? typeof(object) : valueToSerialize.GetType();
+            TypeInfo typeInfo = new TypeInfo(valueType);
 
             // write the value's type
             new System.Xml.Serialization.XmlSerializer(typeof(TypeInfo)).Serialize(writer, typeInfo);
@@ -75,8 +80,17 @@ namespace Melvefen.Serialization
             new System.Xml.Serialization.XmlSerializer(typeof(string)).Serialize(writer, name);
 
             // write the value
-            new System.Xml.Serialization.XmlSerializer(valueToSerialize.GetType()).Serialize(writer, valueToSerialize);
+            new System.Xml.Serialization.XmlSerializer(valueType).Serialize(writer, valueToSerialize);
         }
         #endregion
+
+        /// <summary>
+        /// The types a value is read as: simple values (or arrays of them) and this library's wrappers.
+        /// </summary>
+        private static bool IsReadableType(Type type)
+        {
+            return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(Guid) || type == typeof(object)
+                || type == typeof(BaggedObject) || type == typeof(BitmapWrapper) || type == typeof(DataBag) || type == typeof(TypeInfo);
+        }
     }
 }
