@@ -26,8 +26,8 @@ namespace Melvefen.WebServices
         public void DeregisterFromAccessPoint(ClientInfo clientInfo, AccessPointInfo accessPointInfo)
         {
             // Runs the deregistration on a thread-pool thread so the wait below can time out.
-            // EndInvoke is never called, and the async state object is unused.
-            IAsyncResult deregisterFromAccessPointWithTimeOutResult = deregisterFromAccessPointWithTimeOutDelegate.BeginInvoke(clientInfo, accessPointInfo, null, new object());
+            // EndInvoke is called when it finishes, and the async state object is unused.
+            IAsyncResult deregisterFromAccessPointWithTimeOutResult = deregisterFromAccessPointWithTimeOutDelegate.BeginInvoke(clientInfo, accessPointInfo, deregisterFromAccessPointWithTimeOutDelegate.EndInvoke, new object());
             // A true result only means the call finished within the timeout; failures are
             // swallowed inside DeregisterFromAccessPointWithTimeOut, so success is logged either
             // way.
@@ -56,10 +56,14 @@ namespace Melvefen.WebServices
             // In the event of an exception, log it and continue on silently:
             try
             {
-                // Credentials are set on the shared proxy just before each call, so the token of
-                // the latest caller is the one sent.
-                accessPointServicesProxy.SetClientCredential<UsernameToken>(clientInfo.UsernameToken);
-                accessPointServicesProxy.UnregisterClient(accessPointInfo.ID, clientInfo.UserID, clientInfo.SessionID);
+                // Credentials are set on the shared proxy just before each call; the lock keeps an
+                // overlapping call (e.g. one still running after a time-out) from changing them
+                // before this one is sent.
+                lock (accessPointServicesProxy)
+                {
+                    accessPointServicesProxy.SetClientCredential<UsernameToken>(clientInfo.UsernameToken);
+                    accessPointServicesProxy.UnregisterClient(accessPointInfo.ID, clientInfo.UserID, clientInfo.SessionID);
+                }
             }
             catch (Exception ex)
             {
