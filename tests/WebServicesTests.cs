@@ -2,10 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Threading;
+using CyleRia.AccessPoint;
 using LorraRa;
+using Melvefen.Logging;
 using Melvefen.Published;
+using Melvefen.WebServices;
 using Melvefen.WebServices.Exceptions;
 using StandIn;
 using Xunit;
@@ -237,6 +241,32 @@ namespace Tests
             finally
             {
                 File.WriteAllText(version, original);
+            }
+        }
+
+        [Fact]
+        public void FailedAccessPointIsReportedAfterThirtyQuietSeconds()
+        {
+            AuthorisationObject a = AccessPointTests.SignIn(ListenerTests.FreePort());
+            ClientInfo client = new ClientInfo(a.Token, a.UserID, a.SessionID, a.LocationID,
+                new IPEndPoint(IPAddress.Parse(a.IPAddress), a.Listenport), new IPEndPoint(IPAddress.Parse(a.ExternalIP), a.ExternalPort));
+            ManualResetEvent reported = new ManualResetEvent(false);
+            MessageEventHandler debug = m => { if (m.StartsWith("Reported bad access points")) reported.Set(); };
+            Log.DebugReceived += debug;
+            try
+            {
+                using (AccessPointListProvider provider = new AccessPointListProvider())
+                {
+                    AccessPointInfo relay = provider.GetAccessPointInfo(client, new AccessPointInfo[0]);
+                    provider.SubmitConnectionReport(new AccessPointInfoConnectionReport(relay, AccessPointInfoConnectionReport.States.ConnectionRejected), client);
+                    // Failures are sent together once none has come for 30 seconds, not at once.
+                    Assert.False(reported.WaitOne(2000), "the failure was reported at once");
+                    Assert.True(reported.WaitOne(35000), "the failure was never reported");
+                }
+            }
+            finally
+            {
+                Log.DebugReceived -= debug;
             }
         }
 

@@ -84,6 +84,12 @@ namespace Melvefen.WebServices
 
         private List<AccessPointInfo> accessPointList = new List<AccessPointInfo>();
 
+        /// <summary>
+        /// Guards the list's entries. The fetch holds the accessPointList lock while it waits, so
+        /// the fetching thread and the hand-out take this one instead.
+        /// </summary>
+        private readonly object accessPointListEntriesLock = new object();
+
         private AccessPointWse accessPointServicesProxy = new AccessPointWse();
 
         private bool isRunning;
@@ -103,7 +109,7 @@ namespace Melvefen.WebServices
         /// <summary>
         /// Runs on a thread-pool thread under the accessPointList lock held by GetAccessPointInfo.
         /// If the caller times out, this keeps running and can fill the list later without that
-        /// lock.
+        /// lock, so it changes the list under accessPointListEntriesLock.
         /// </summary>
         private void UpdateAccessPointList(ClientInfo clientInfo)
         {
@@ -118,7 +124,10 @@ namespace Melvefen.WebServices
             Log.Debug("Updating the list: " + DateTime.Now.ToLongTimeString());
             // The list is emptied before the fetch, so a failed or suspended fetch leaves it empty
             // and the next call tries again after the 30 second back-off.
-            accessPointList.Clear();
+            lock (accessPointListEntriesLock)
+            {
+                accessPointList.Clear();
+            }
             AccessPointInfo[] accessPointInfos;
             AccessPoint1[] result = null;
 
@@ -163,7 +172,10 @@ namespace Melvefen.WebServices
             // The timestamp is taken only after a successful fetch, so a failed fetch keeps the
             // list counted as stale.
             accessPointListTimestamp = DateTime.Now;
-            accessPointList.AddRange(accessPointInfos);
+            lock (accessPointListEntriesLock)
+            {
+                accessPointList.AddRange(accessPointInfos);
+            }
         }
 
         private ManualResetEvent WaitWhenCallsHaveBeenSuspended;
@@ -228,18 +240,22 @@ namespace Melvefen.WebServices
             } while (clearingOutOldInfos);
 
 
-            // The list itself is read without the lock from here on. Skipped addresses are removed
-            // for good, so they come back only with the next fetch.
+            // Each address is taken under accessPointListEntriesLock, so no two callers get the
+            // same one. Skipped addresses are removed for good, so they come back only with the
+            // next fetch.
             while (!returnAccessPointInfo)
             {
-                if (accessPointList.Count == 0)
+                lock (accessPointListEntriesLock)
                 {
-                    Log.Debug("No more addresses to return.");
-                    return null;
-                }
+                    if (accessPointList.Count == 0)
+                    {
+                        Log.Debug("No more addresses to return.");
+                        return null;
+                    }
 
-                nextAddress = accessPointList[0];
-                accessPointList.RemoveAt(0);
+                    nextAddress = accessPointList[0];
+                    accessPointList.RemoveAt(0);
+                }
 
                 Log.Debug("How about: " + nextAddress);
 
@@ -397,16 +413,16 @@ namespace Melvefen.WebServices
             {
                 if (reportBadAccessPointToReportToWebServiceTimer == null)
                 {
-                    // One-shot timer with a due time of 30 ms, because the int overload takes
+                    // One-shot timer with a due time of 30 seconds; the int overload takes
                     // milliseconds. Timeout.Infinite stops it from repeating.
-                    reportBadAccessPointToReportToWebServiceTimer = new Timer(SendBadListToWebService, clientInfo, timeToWaitForAdditionalAddressesToSendInSeconds, Timeout.Infinite);
+                    reportBadAccessPointToReportToWebServiceTimer = new Timer(SendBadListToWebService, clientInfo, timeToWaitForAdditionalAddressesToSendInSeconds * 1000, Timeout.Infinite);
                 }
             }
         }
 
         /// <summary>
         /// Timer callback. The timer is cleared before the age check so a new one can be armed. The
-        /// comparison is true once the last addition is more than 30 seconds old, and in that case
+        /// comparison is true while the last addition is less than 30 seconds old, and in that case
         /// it re-arms and returns.
         /// </summary>
         private void SendBadListToWebService(Object oClientInfo)
@@ -419,7 +435,7 @@ namespace Melvefen.WebServices
             lock (this)
             {
                 reportBadAccessPointToReportToWebServiceTimer = null;
-                if (timeLastAddedBadDAccessPointToReportToWebService.Add(timeToWaitForAdditionalAddressesToSend) < DateTime.Now)
+                if (timeLastAddedBadDAccessPointToReportToWebService.Add(timeToWaitForAdditionalAddressesToSend) > DateTime.Now)
                 {
                     ReportBadDishedOutAccessPointInfosToReportToWebService(clientInfo);
                     return;
