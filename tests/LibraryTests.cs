@@ -45,6 +45,23 @@ namespace Tests
         }
 
         [Fact]
+        public void BaggedArrayAndNullValueComeBack()
+        {
+            // An array bagged in memory, without the XML round trip, keeps its elements.
+            PublishedFile[] files = { new PublishedFile { Title = "one" }, new PublishedFile { Title = "two" } };
+            BaggableArrayWrapper copy = (BaggableArrayWrapper)new BaggedObject(new BaggableArrayWrapper(files)).Object;
+            Assert.Equal(new[] { "one", "two" }, Array.ConvertAll(copy.BaggableArray, f => ((PublishedFile)f).Title));
+
+            // A pair with a null value is written and read back as null.
+            System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(StringObjectPair));
+            StringWriter xml = new StringWriter();
+            serializer.Serialize(xml, new StringObjectPair("empty", null));
+            StringObjectPair pair = (StringObjectPair)serializer.Deserialize(new StringReader(xml.ToString()));
+            Assert.Equal("empty", pair.Name);
+            Assert.Null(pair.Value);
+        }
+
+        [Fact]
         public void DeserializeRejectsBytesThatAreNoSerializedObject()
         {
             Assert.ThrowsAny<Exception>(() => BaggableSerializer.Deserialize(new byte[] { 1, 2, 3, 4, 5 }));
@@ -97,10 +114,29 @@ namespace Tests
                 Log.Debug("not admitted " + marker);
                 logger.Stop();
             }
+            // With no level in the configuration, the default level writes errors.
+            using (DiskLogger logger = new DiskLogger())
+            {
+                logger.LogFileDirectory = folder;
+                Log.Error("default " + marker);
+                logger.WriteLogToDisk();
+            }
             string directory = Path.Combine(Path.GetDirectoryName(typeof(DiskLogger).Assembly.Location), folder);
             string text = string.Join("", Array.ConvertAll(Directory.GetFiles(directory), File.ReadAllText));
             Assert.Contains("mt=\"Message\">" + marker + "</Log>", text);
+            Assert.Contains("mt=\"Error\">default " + marker + "</Log>", text);
             Assert.DoesNotContain("not admitted", text);
+
+            // A log folder that cannot be made (a file is in its way) gives up the batch instead of hanging.
+            File.WriteAllText(Path.Combine(directory, "file"), "");
+            using (DiskLogger logger = new DiskLogger())
+            {
+                logger.LogFileDirectory = folder + "/file/logs";
+                Log.Error("unwritable " + marker);
+                Thread writer = new Thread(logger.WriteLogToDisk) { IsBackground = true };
+                writer.Start();
+                Assert.True(writer.Join(10000), "the disk logger hangs");
+            }
         }
     }
 }
