@@ -4,10 +4,13 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using CyleRia;
 using CyleRia.AccessPoint;
 using LorraRa;
+using Melvefen.Client.Messages;
 using Melvefen.Communications;
 using Melvefen.Published;
+using Melvefen.Serialization;
 using Melvefen.WebServices;
 using StandIn;
 using Xunit;
@@ -160,6 +163,39 @@ namespace Tests
             {
                 manager.Dispose();
                 relays[1].Stop();
+            }
+        }
+    
+        [Fact]
+        public void CallbacksEndWhenTheirManagerIsDisposed()
+        {
+            TcpListener accessPoint = new TcpListener(IPAddress.Loopback, 0);
+            accessPoint.Start();
+            IPEndPoint at = (IPEndPoint)accessPoint.LocalEndpoint;
+            AccessPointConnection link = new AccessPointConnection(new AccessPointInfo(1, "127.0.0.1", at.Port, Guid.NewGuid()));
+            ClientInfo client = new ClientInfo(null, 7, Guid.NewGuid(), Guid.NewGuid(), at, at);
+            Type type = typeof(AccessPointConnection).Assembly.GetType("CyleRia.AccessPoint.CallbackManager");
+            IDisposable callbacks = (IDisposable)Activator.CreateInstance(type);
+            try
+            {
+                type.GetMethod("AddCallback").Invoke(callbacks, new object[] { link, client });
+                using (TcpClient callback = accessPoint.AcceptTcpClient())
+                {
+                    // The callback names the client, then waits for the browser's request.
+                    callback.ReceiveTimeout = 10000;
+                    byte[] buffer = new byte[4096];
+                    Assert.True(callback.GetStream().Read(buffer, 0, buffer.Length) > 0);
+                    Thread.Sleep(300);
+                    callbacks.Dispose();
+                    while (callback.GetStream().Read(buffer, 0, buffer.Length) > 0) { }
+                }
+                type.GetMethod("AddCallback").Invoke(callbacks, new object[] { link, client });
+                Thread.Sleep(300);
+                Assert.False(accessPoint.Pending());
+            }
+            finally
+            {
+                accessPoint.Stop();
             }
         }
     }

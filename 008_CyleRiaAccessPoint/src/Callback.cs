@@ -75,9 +75,7 @@ namespace CyleRia.AccessPoint
 			Log.Debug("Making the callback.");
 			HttpHeader reqHeader = null;
 			Connection2 clientWebServerConnection = null;
-			// Obtained outside the try. An exception here skips the cleanup in finally and
-			// propagates out of the thread.
-			Connection2 wsConnection = accessPointConnection.RespondToCallback(clientInfo);
+			Connection2 wsConnection = null;
 
 			Log.Debug("Waiting for the header from the browser:");
 			try
@@ -90,6 +88,9 @@ namespace CyleRia.AccessPoint
 				 */
 				try
 				{
+					// Obtained inside the try, so a failure is logged, the cleanup in finally
+					// runs and Finished is still raised.
+					wsConnection = accessPointConnection.RespondToCallback(clientInfo);
 					reqHeader = HttpMessageReader.ReadHeader(wsConnection);
 
 					// A null header means nothing arrived. Returning still runs the cleanup in
@@ -224,7 +225,7 @@ namespace CyleRia.AccessPoint
 		/// </summary>
 		protected void Dispose(bool isDisposing)
 		{
-			if (!isDisposed)
+			if (isDisposed)
 				return;
 
 			if (isDisposing)

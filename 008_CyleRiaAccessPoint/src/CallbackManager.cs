@@ -92,7 +92,7 @@ namespace CyleRia.AccessPoint
 		/// </summary>
 		protected void Dispose(bool isDisposing)
 		{
-			if (!isDisposed)
+			if (isDisposed)
 				return;
 
 			if (isDisposing)
