@@ -198,5 +198,61 @@ namespace Tests
                 accessPoint.Stop();
             }
         }
+
+        [Fact]
+        public void ConnectionKeepsWritesAndOneUserAtATimeAcrossCloseAndReconnect()
+        {
+            TcpListener peer = new TcpListener(IPAddress.Loopback, 0);
+            peer.Start();
+            IPEndPoint at = (IPEndPoint)peer.LocalEndpoint;
+            Connection2 c = new Connection2();
+            try
+            {
+                byte[] hello = Encoding.ASCII.GetBytes("hello");
+                c.Connect(at);
+                using (TcpClient far = peer.AcceptTcpClient())
+                {
+                    BinaryReader unused = c.Reader;
+                    c.Write(hello, 0, hello.Length);
+                    c.UseConnection();
+                    Thread other = new Thread(() => { try { c.UseConnection(); c.ReleaseConnection(); } catch (Exception) { } });
+                    other.Start();
+                    Thread.Sleep(200);
+                    // The holder closes, as a failed write does, and then releases as usual.
+                    c.Close();
+                    c.ReleaseConnection();
+                    Assert.True(other.Join(5000));
+                    far.ReceiveTimeout = 5000;
+                    MemoryStream got = new MemoryStream();
+                    far.GetStream().CopyTo(got);
+                    Assert.Equal(hello, got.ToArray());
+                }
+
+                c.Connect(at);
+                using (TcpClient far = peer.AcceptTcpClient())
+                {
+                    c.Write(hello, 0, hello.Length);
+                    c.Flush();
+                    byte[] buffer = new byte[5];
+                    far.ReceiveTimeout = 5000;
+                    Assert.Equal(5, far.GetStream().Read(buffer, 0, 5));
+
+                    c.UseConnection();
+                    Exception error = null;
+                    ManualResetEvent inUse = new ManualResetEvent(false);
+                    Thread other = new Thread(() => { try { c.UseConnection(); inUse.Set(); c.ReleaseConnection(); } catch (Exception e) { error = e; inUse.Set(); } });
+                    other.Start();
+                    Assert.False(inUse.WaitOne(500), "two users at once: " + error);
+                    c.ReleaseConnection();
+                    Assert.True(inUse.WaitOne(5000));
+                    Assert.Null(error);
+                }
+            }
+            finally
+            {
+                c.Close();
+                peer.Stop();
+            }
+        }
     }
 }

@@ -280,17 +280,8 @@ namespace CyleRia {
             Exception ex;
 
             // Each resource is closed in its own try, so one failure does not stop the rest. A
-            // field whose Close threw is left non-null.
-            if (this.reader != null) {
-                try {
-                    this.reader.Close();
-                    this.reader = null;
-                } catch(Exception e) {
-                    ex = e;
-                    Log.Debug(this.ToString()+": Exception thrown whilst closing the reader.\n" + ex.ToString());
-                }
-            }
-
+            // field whose Close threw is left non-null. The writer goes first: closing the reader
+            // closes the shared network stream, and the writer's buffered bytes must reach it.
             if (this.writer != null) {
                 try {
                     this.writer.Close();
@@ -298,6 +289,16 @@ namespace CyleRia {
                 } catch (Exception e) {
                     ex = e;
                     Log.Debug(this.ToString()+": Exception thrown whilst closing the writer.\n" + ex.ToString());
+                }
+            }
+
+            if (this.reader != null) {
+                try {
+                    this.reader.Close();
+                    this.reader = null;
+                } catch(Exception e) {
+                    ex = e;
+                    Log.Debug(this.ToString()+": Exception thrown whilst closing the reader.\n" + ex.ToString());
                 }
             }
 
@@ -355,8 +356,11 @@ namespace CyleRia {
                     Log.Warning("Error whilst trying to release the threads using the waitToUseTheConnection: "+ex.ToString());
                 }
                 
-                if (this.waitToUseTheConnection != null)
+                if (this.waitToUseTheConnection != null) {
                     this.waitToUseTheConnection.Close();
+                    // Cleared so that contention after a reconnect creates a new event.
+                    this.waitToUseTheConnection = null;
+                }
             }
             // Forced back to zero so a reconnected instance starts unclaimed.
             if (this.numberThreadsUsingTheConnection != 0) {
@@ -510,6 +514,10 @@ namespace CyleRia {
         public void ReleaseConnection() {
             Log.Debug("Connection " + Name + ": released by " + Thread.CurrentThread.GetHashCode() + " started");
             lock (this) {
+                // Close has already zeroed the count and released the waiters, so a release after
+                // it has nothing to hand over.
+                if (isClosed)
+                    return;
                 numberThreadsUsingTheConnection--;
                 if (numberThreadsUsingTheConnection > 0) {
                     Log.Debug("Connection " + Name + ": Setting off the next waiting thread " + Thread.CurrentThread.GetHashCode());
