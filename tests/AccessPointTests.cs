@@ -254,5 +254,34 @@ namespace Tests
                 peer.Stop();
             }
         }
+
+        [Fact]
+        public void ListenerThatCouldNotStartIsStoppedBeforeItStartsAgain()
+        {
+            TcpListener busy = new TcpListener(IPAddress.Loopback, 0);
+            busy.Start();
+            ConnectionManager2 manager = ConnectionManager2.Instance;
+            AutoResetEvent cannot = new AutoResetEvent(false);
+            ListenerCannotStartEventHandler report = (s, e) => cannot.Set();
+            manager.ListenerCannotStart += report;
+            try
+            {
+                manager.Start((IPEndPoint)busy.LocalEndpoint);
+                Assert.True(cannot.WaitOne(5000));
+                Type type = typeof(ConnectionManager2);
+                object watcher = type.GetField("connectionWatcher", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(manager);
+                Thread watching = (Thread)watcher.GetType().GetField("listeningForSoundThread", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(watcher);
+                ((Thread)type.GetField("listeningThread", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(manager)).Join(5000);
+
+                manager.Start(new IPEndPoint(IPAddress.Loopback, FreePort()));
+                Assert.True(watching.Join(5000), "the first watcher still runs");
+            }
+            finally
+            {
+                manager.ListenerCannotStart -= report;
+                manager.Stop();
+                busy.Stop();
+            }
+        }
     }
 }

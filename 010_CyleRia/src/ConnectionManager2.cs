@@ -108,7 +108,8 @@ namespace CyleRia
         public void Start(IPEndPoint ipEndPoint)
         {
             // A thread that has already ended, such as after the listener failed to start, counts
-            // as not running, so Start goes on to start everything again.
+            // as not running, so Start stops what that start left running and starts everything
+            // again.
             if (listeningThread != null && listeningThread.IsAlive)
             {
                 // Only an equal end point is treated as a repeat call. A different address or port
@@ -123,6 +124,8 @@ namespace CyleRia
                     Stop();
                 }
             }
+            else
+                Stop();
             this.ipEndPoint = ipEndPoint;
             // The flag is set before the listening thread starts so that its accept loop is
             // entered. Stop() clears it to end that loop.
@@ -146,15 +149,16 @@ namespace CyleRia
         /// </summary>
         public void Stop()
         {
-            // Calling Stop when not running, or calling it twice, does nothing. It also keeps
-            // listener, which is created on the listening thread, from being touched before Start.
+            // Calling Stop when not running, or calling it twice, does nothing.
             if (!isRunning) return;
 
             // Next time an incoming connection is received, we will stop the thread.
             isRunning = false;
 
-            // Stop the listener from accepting incoming connections.
-            listener.Stop();
+            // Stop the listener from accepting incoming connections. The listening thread may not
+            // have created it yet; it then stops its own listener when it sees the cleared flag.
+            if (listener != null)
+                listener.Stop();
 
             // No longer timeout incoming connections.
             connectionWatcher.Stop();
@@ -227,6 +231,9 @@ namespace CyleRia
                     // Exception occured probably due to closure of listener.
                 }
             }
+
+            // Stop() may have run before this listener existed.
+            listener.Stop();
 
             // This is raised only after the loop ends normally, not when the listener failed to
             // start.

@@ -37,7 +37,8 @@ namespace CyleRia
         {
             lock (this)
             {
-                if (numberOfRunningProcessingThreads < NUMBER_OF_NEW_CONNECTION_PROCESSING_THREADS)
+                // The array is gone once Dispose has run; no thread is started then.
+                if (processNewConnectionsThreads != null && numberOfRunningProcessingThreads < NUMBER_OF_NEW_CONNECTION_PROCESSING_THREADS)
                 {
                     Thread t = new Thread(new ThreadStart(ProcessNewConnections));
                     t.Name = "NewConnectionProcessor thread " + numberOfRunningProcessingThreads;
@@ -109,7 +110,8 @@ namespace CyleRia
                 if (isDisposing)
                 {
                     Stop();
-                    processNewConnectionsThreads = null;
+                    lock (this)
+                        processNewConnectionsThreads = null;
                 }
                 isDisposed = true;
             }
