@@ -283,5 +283,16 @@ namespace Tests
                 busy.Stop();
             }
         }
+
+        [Fact]
+        public void HeaderLookupsMatchWholeNames()
+        {
+            HttpHeader header = new HttpHeader(HttpHeader.HTTPMessageType.Request);
+            header.SetHeader("Accept-Encoding", "gzip");
+            Assert.Null(header.GetHeader("Accept"));
+            header.SetHeader("Accept", "*/*");
+            Assert.Equal("gzip", header.GetHeader("Accept-Encoding"));
+            Assert.Equal("*/*", header.GetHeader("accept"));
+        }
     }
 }

@@ -111,9 +111,9 @@ namespace CyleRia
                         headerData.Add(line);
                     }
                     lineCount++;
-                    // Hitting the line limit marks the header Unknown; lines already read stay
-                    // consumed from the connection.
-                    if (lineCount == MAXIMUM_HEADER_COUNT)
+                    // Hitting the line limit without the end line marks the header Unknown; lines
+                    // already read stay consumed from the connection.
+                    if (!endFound && lineCount == MAXIMUM_HEADER_COUNT)
                     {
                         messageType = HTTPMessageType.Unknown; // we won't process further...
                         return;
@@ -308,8 +308,8 @@ namespace CyleRia
     }
 
     /// <summary>
-    /// Compares case-insensitively over the shorter string only. "Content-Length" therefore matches
-    /// "Content-Length: 5\r\n", but a key also matches any header it is a prefix of.
+    /// Compares the names before any colon, case-insensitively. "Content-Length" therefore matches
+    /// "Content-Length: 5\r\n", and a key matches no longer header it is a prefix of.
     /// </summary>
     public class HeaderSearcher<T> : IComparer<T>
     {
@@ -322,8 +322,9 @@ namespace CyleRia
 
         public int Compare(string x, string y)
         {
-            int min = Math.Min(x.Length, y.Length);
-            return (x.Substring(0, min).ToLowerInvariant().CompareTo(y.Substring(0, min).ToLowerInvariant()));
+            x = x.Split(':')[0];
+            y = y.Split(':')[0];
+            return (x.ToLowerInvariant().CompareTo(y.ToLowerInvariant()));
        }
     }
 }
