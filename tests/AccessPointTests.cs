@@ -294,5 +294,25 @@ namespace Tests
             Assert.Equal("gzip", header.GetHeader("Accept-Encoding"));
             Assert.Equal("*/*", header.GetHeader("accept"));
         }
+
+        class Dispatcher : MelvefenConnectionMessenger
+        {
+            public void Dispatch(IBaggable message) { OnMessage(new ProcessableBaggableEventArgs(message)); }
+        }
+
+        [Fact]
+        public void MessengerCallsEveryHandlerWhenOneDeregistersItself()
+        {
+            Dispatcher messenger = new Dispatcher();
+            int calls = 0;
+            ProcessableBaggableEventHandler once = null;
+            once = (s, e) => { calls++; messenger.DeregisterForMessages(typeof(Ping), once); };
+            messenger.RegisterForMessages(typeof(Ping), once);
+            messenger.RegisterForMessages(typeof(Ping), (s, e) => calls++);
+            messenger.Dispatch(new Ping());
+            Assert.Equal(2, calls);
+            messenger.Dispatch(new Ping());
+            Assert.Equal(3, calls);
+        }
     }
 }

@@ -132,16 +132,20 @@ namespace CyleRia
         {
             IBaggable baggableObject = null;
             byte shorthandByte = data[0];
-            if (shorthandMessages.ContainsKey(shorthandByte))
+            // Locked because messengers on other threads register types in the shared table.
+            lock (shorthandMessages)
             {
-                TypeInstancePair typeInstancePair = shorthandMessages[shorthandByte];
-                // All messages that share a shorthand byte get one cached instance, so handlers
-                // must not keep or change it.
-                baggableObject = typeInstancePair.Instance;
-                if (baggableObject == null)
+                if (shorthandMessages.ContainsKey(shorthandByte))
                 {
-                    baggableObject = Activator.CreateInstance(typeInstancePair.Type) as IBaggable;
-                    typeInstancePair.Instance = baggableObject;
+                    TypeInstancePair typeInstancePair = shorthandMessages[shorthandByte];
+                    // All messages that share a shorthand byte get one cached instance, so handlers
+                    // must not keep or change it.
+                    baggableObject = typeInstancePair.Instance;
+                    if (baggableObject == null)
+                    {
+                        baggableObject = Activator.CreateInstance(typeInstancePair.Type) as IBaggable;
+                        typeInstancePair.Instance = baggableObject;
+                    }
                 }
             }
 
@@ -210,8 +214,9 @@ namespace CyleRia
         /// </summary>
         public void RegisterForMessages(Type type, ProcessableBaggableEventHandler handler)
         {
-            messageEventHandlers.Add(
-                new KeyValuePair<Type, ProcessableBaggableEventHandler>(type, handler));
+            lock (messageEventHandlers)
+                messageEventHandlers.Add(
+                    new KeyValuePair<Type, ProcessableBaggableEventHandler>(type, handler));
 
             if (type.GetInterface("IShorthandMessage") == null)
                 return;
@@ -220,8 +225,9 @@ namespace CyleRia
             try
             {
                 byte shorthand = (byte)methodInfo.Invoke(type, null);
-                if (!shorthandMessages.ContainsKey(shorthand))
-                    shorthandMessages.Add(shorthand, new TypeInstancePair(type));
+                lock (shorthandMessages)
+                    if (!shorthandMessages.ContainsKey(shorthand))
+                        shorthandMessages.Add(shorthand, new TypeInstancePair(type));
 
             }
             catch (Exception)
@@ -235,17 +241,20 @@ namespace CyleRia
         {
             KeyValuePair<Type, ProcessableBaggableEventHandler>? kvp = null;
 
-            foreach (KeyValuePair<Type, ProcessableBaggableEventHandler> aKeyValuePair in messageEventHandlers)
+            lock (messageEventHandlers)
             {
-                if (aKeyValuePair.Key == type && aKeyValuePair.Value == handler)
+                foreach (KeyValuePair<Type, ProcessableBaggableEventHandler> aKeyValuePair in messageEventHandlers)
                 {
-                    kvp = aKeyValuePair;
-                    break;
+                    if (aKeyValuePair.Key == type && aKeyValuePair.Value == handler)
+                    {
+                        kvp = aKeyValuePair;
+                        break;
+                    }
                 }
-            }
 
-            if (kvp != null)
-                messageEventHandlers.Remove(kvp.Value);
+                if (kvp != null)
+                    messageEventHandlers.Remove(kvp.Value);
+            }
         }
 
         public void ProcessConnection(Connection2 connection, HttpHeader header)
@@ -295,7 +304,8 @@ namespace CyleRia
         }
 
         /// <summary>
-        /// Every matching handler is called, in the order it was registered.
+        /// Every matching handler is called, in the order it was registered. The handlers are
+        /// taken from a copy, so a handler may register or deregister one while it is called.
         /// </summary>
         protected void OnMessage(ProcessableBaggableEventArgs args)
         {
@@ -303,7 +313,10 @@ namespace CyleRia
 
             Log.Debug("OK, lets find a listener for this message: " + type.ToString());
 
-            foreach (KeyValuePair<Type, ProcessableBaggableEventHandler> kvp in messageEventHandlers)
+            KeyValuePair<Type, ProcessableBaggableEventHandler>[] handlers;
+            lock (messageEventHandlers)
+                handlers = messageEventHandlers.ToArray();
+            foreach (KeyValuePair<Type, ProcessableBaggableEventHandler> kvp in handlers)
             {
                 if (IsSubtypeOf(type, kvp.Key))
                 {
