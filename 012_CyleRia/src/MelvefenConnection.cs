@@ -44,11 +44,12 @@ namespace CyleRia
 
         /// <summary>
         /// True if the main connection or any live child has been active within the span. As a side
-        /// effect, children that have lost their connection are closed, removed and recycled.
+        /// effect, children that have lost their connection are closed, removed and recycled. A
+        /// closed wrapper has no connection left and reports no activity.
         /// </summary>
         public bool ActivitySince(TimeSpan timeSpan)
         {
-            if (connection.TimeSinceLastActivity < timeSpan)
+            if (connection != null && connection.TimeSinceLastActivity < timeSpan)
                 return true;
 
             return HasBeenChildConnectionActivityWithin(timeSpan);

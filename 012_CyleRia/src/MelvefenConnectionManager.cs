@@ -229,7 +229,8 @@ namespace CyleRia
             WaitToClose(existingConnections);
 
 
-            jalreTia.Clear();
+            lock (jalreTia)
+                jalreTia.Clear();
 
             Log.Debug("All connections closed.");
 
@@ -335,7 +336,9 @@ namespace CyleRia
 
                 lock (this)
                 {
-                    if (heartbeatTimer != null)
+                    // Counted again under the lock: a link added since the count above keeps the
+                    // timer, because AddMelvefenConnection checks the timer under this lock.
+                    if (heartbeatTimer != null && (quietConnections == null || connectionWatcher.GetTotalConnectionCount() == 0))
                     {
                         heartbeatTimer.Dispose();
                         heartbeatTimer = null;
