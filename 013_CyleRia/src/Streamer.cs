@@ -59,17 +59,20 @@ namespace CyleRia
 			int dataLength = ByteArrayPool.ByteArraySize;
 			int streamBlockLength = dataLength;
 			byte[] data = ByteArrayPool.Checkout (); 
-			while (minBytesToStream > 0 && bytesAddedToQueue > 0) {
-				bytesAddedToQueue = minBytesToStream >= streamBlockLength ? src.Read (data, 0, streamBlockLength) : src.Read (data, 0, minBytesToStream);
-				if (bytesAddedToQueue == 0)
-					break;
-				dest.Write (data, 0, bytesAddedToQueue);	
-				
-				minBytesToStream = minBytesToStream - bytesAddedToQueue;
+			try {
+				while (minBytesToStream > 0 && bytesAddedToQueue > 0) {
+					bytesAddedToQueue = minBytesToStream >= streamBlockLength ? src.Read (data, 0, streamBlockLength) : src.Read (data, 0, minBytesToStream);
+					if (bytesAddedToQueue == 0)
+						break;
+					dest.Write (data, 0, bytesAddedToQueue);	
+					
+					minBytesToStream = minBytesToStream - bytesAddedToQueue;
+				}
+			} finally {
+				// Nothing catches exceptions here, so a failing read or write reaches the caller,
+				// but the buffer still goes back to the pool.
+				ByteArrayPool.Checkin (data);
 			}
-			// Nothing catches exceptions here, so a failing read or write skips this checkin and
-			// the exception reaches the caller.
-			ByteArrayPool.Checkin (data);
 			
 			return length - minBytesToStream;
 		}
