@@ -4,10 +4,13 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using CyleRia;
 using CyleRia.AccessPoint;
 using LorraRa;
+using Melvefen.Client.Messages;
 using Melvefen.Communications;
 using Melvefen.Published;
+using Melvefen.Serialization;
 using Melvefen.WebServices;
 using StandIn;
 using Xunit;
@@ -161,6 +164,155 @@ namespace Tests
                 manager.Dispose();
                 relays[1].Stop();
             }
+        }
+    
+        [Fact]
+        public void CallbacksEndWhenTheirManagerIsDisposed()
+        {
+            TcpListener accessPoint = new TcpListener(IPAddress.Loopback, 0);
+            accessPoint.Start();
+            IPEndPoint at = (IPEndPoint)accessPoint.LocalEndpoint;
+            AccessPointConnection link = new AccessPointConnection(new AccessPointInfo(1, "127.0.0.1", at.Port, Guid.NewGuid()));
+            ClientInfo client = new ClientInfo(null, 7, Guid.NewGuid(), Guid.NewGuid(), at, at);
+            Type type = typeof(AccessPointConnection).Assembly.GetType("CyleRia.AccessPoint.CallbackManager");
+            IDisposable callbacks = (IDisposable)Activator.CreateInstance(type);
+            try
+            {
+                type.GetMethod("AddCallback").Invoke(callbacks, new object[] { link, client });
+                using (TcpClient callback = accessPoint.AcceptTcpClient())
+                {
+                    // The callback names the client, then waits for the browser's request.
+                    callback.ReceiveTimeout = 10000;
+                    byte[] buffer = new byte[4096];
+                    Assert.True(callback.GetStream().Read(buffer, 0, buffer.Length) > 0);
+                    Thread.Sleep(300);
+                    callbacks.Dispose();
+                    while (callback.GetStream().Read(buffer, 0, buffer.Length) > 0) { }
+                }
+                type.GetMethod("AddCallback").Invoke(callbacks, new object[] { link, client });
+                Thread.Sleep(300);
+                Assert.False(accessPoint.Pending());
+            }
+            finally
+            {
+                accessPoint.Stop();
+            }
+        }
+
+        [Fact]
+        public void ConnectionKeepsWritesAndOneUserAtATimeAcrossCloseAndReconnect()
+        {
+            TcpListener peer = new TcpListener(IPAddress.Loopback, 0);
+            peer.Start();
+            IPEndPoint at = (IPEndPoint)peer.LocalEndpoint;
+            Connection2 c = new Connection2();
+            try
+            {
+                byte[] hello = Encoding.ASCII.GetBytes("hello");
+                c.Connect(at);
+                using (TcpClient far = peer.AcceptTcpClient())
+                {
+                    BinaryReader unused = c.Reader;
+                    c.Write(hello, 0, hello.Length);
+                    c.UseConnection();
+                    Thread other = new Thread(() => { try { c.UseConnection(); c.ReleaseConnection(); } catch (Exception) { } });
+                    other.Start();
+                    Thread.Sleep(200);
+                    // The holder closes, as a failed write does, and then releases as usual.
+                    c.Close();
+                    c.ReleaseConnection();
+                    Assert.True(other.Join(5000));
+                    far.ReceiveTimeout = 5000;
+                    MemoryStream got = new MemoryStream();
+                    far.GetStream().CopyTo(got);
+                    Assert.Equal(hello, got.ToArray());
+                }
+
+                c.Connect(at);
+                using (TcpClient far = peer.AcceptTcpClient())
+                {
+                    c.Write(hello, 0, hello.Length);
+                    c.Flush();
+                    byte[] buffer = new byte[5];
+                    far.ReceiveTimeout = 5000;
+                    Assert.Equal(5, far.GetStream().Read(buffer, 0, 5));
+
+                    c.UseConnection();
+                    Exception error = null;
+                    ManualResetEvent inUse = new ManualResetEvent(false);
+                    Thread other = new Thread(() => { try { c.UseConnection(); inUse.Set(); c.ReleaseConnection(); } catch (Exception e) { error = e; inUse.Set(); } });
+                    other.Start();
+                    Assert.False(inUse.WaitOne(500), "two users at once: " + error);
+                    c.ReleaseConnection();
+                    Assert.True(inUse.WaitOne(5000));
+                    Assert.Null(error);
+                }
+            }
+            finally
+            {
+                c.Close();
+                peer.Stop();
+            }
+        }
+
+        [Fact]
+        public void ListenerThatCouldNotStartIsStoppedBeforeItStartsAgain()
+        {
+            TcpListener busy = new TcpListener(IPAddress.Loopback, 0);
+            busy.Start();
+            ConnectionManager2 manager = ConnectionManager2.Instance;
+            AutoResetEvent cannot = new AutoResetEvent(false);
+            ListenerCannotStartEventHandler report = (s, e) => cannot.Set();
+            manager.ListenerCannotStart += report;
+            try
+            {
+                manager.Start((IPEndPoint)busy.LocalEndpoint);
+                Assert.True(cannot.WaitOne(5000));
+                Type type = typeof(ConnectionManager2);
+                object watcher = type.GetField("connectionWatcher", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(manager);
+                Thread watching = (Thread)watcher.GetType().GetField("listeningForSoundThread", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(watcher);
+                ((Thread)type.GetField("listeningThread", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(manager)).Join(5000);
+
+                manager.Start(new IPEndPoint(IPAddress.Loopback, FreePort()));
+                Assert.True(watching.Join(5000), "the first watcher still runs");
+            }
+            finally
+            {
+                manager.ListenerCannotStart -= report;
+                manager.Stop();
+                busy.Stop();
+            }
+        }
+
+        [Fact]
+        public void HeaderLookupsMatchWholeNames()
+        {
+            HttpHeader header = new HttpHeader(HttpHeader.HTTPMessageType.Request);
+            header.SetHeader("Accept-Encoding", "gzip");
+            Assert.Null(header.GetHeader("Accept"));
+            header.SetHeader("Accept", "*/*");
+            Assert.Equal("gzip", header.GetHeader("Accept-Encoding"));
+            Assert.Equal("*/*", header.GetHeader("accept"));
+        }
+
+        class Dispatcher : MelvefenConnectionMessenger
+        {
+            public void Dispatch(IBaggable message) { OnMessage(new ProcessableBaggableEventArgs(message)); }
+        }
+
+        [Fact]
+        public void MessengerCallsEveryHandlerWhenOneDeregistersItself()
+        {
+            Dispatcher messenger = new Dispatcher();
+            int calls = 0;
+            ProcessableBaggableEventHandler once = null;
+            once = (s, e) => { calls++; messenger.DeregisterForMessages(typeof(Ping), once); };
+            messenger.RegisterForMessages(typeof(Ping), once);
+            messenger.RegisterForMessages(typeof(Ping), (s, e) => calls++);
+            messenger.Dispatch(new Ping());
+            Assert.Equal(2, calls);
+            messenger.Dispatch(new Ping());
+            Assert.Equal(3, calls);
         }
     }
 }
