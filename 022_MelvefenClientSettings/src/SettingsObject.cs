@@ -237,10 +237,13 @@ namespace Melvefen.Client.Settings
 							// GetValueKind both succeeded; any failure there (for example a
 							// missing entry, where GetValueKind throws) yields the default instead
 							// of an exception.
-							return Key.GetValue(ValueName,DefaultValue);
+							object Value = Key.GetValue(ValueName,DefaultValue);
+							Key.Close();
+							return Value;
 						}
 						else 
 						{
+							Key.Close();
 							return DefaultValue;
 						}
 					}
@@ -378,8 +381,8 @@ namespace Melvefen.Client.Settings
 				RegistryKey Key = RootKey.OpenSubKey(KeyRoot,true);
 				if(Key != null)
 				{
-					// The opened key is not closed here, unlike in StoreValue.
 					Key.DeleteValue(ValueName,false);
+					Key.Close();
 				}
 			}
 		}
