@@ -239,8 +239,8 @@ namespace Melvefen.Published
             _webreference = pf.Webreference;
             _published = pf.Published;
             _tagreference = pf.Tagreference;
-            // The tag list is shared by reference, so later edits show up in both objects.
-            _taglist = pf.Taglist;
+            // The tags are copied, so later edits to one object's tags leave the other's alone.
+            _taglist = new List<string>(pf.Taglist);
             _title = pf.Title;
             _totalcomments = pf.Totalcomments;
             _totalviews = pf.Totalviews;
