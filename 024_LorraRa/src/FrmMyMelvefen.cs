@@ -160,7 +160,7 @@ namespace LorraRa
                             {
                                 ListViewItem item = lvSharedFiles.Items.Add(pubfile.Filename);
                                 item.SubItems.Add(pubfile.Title);
-                                Font font = new Font(this.lvSharedFiles.Font, FontStyle.Bold | FontStyle.Underline);
+                                Font font = linkFont ?? (linkFont = new Font(this.lvSharedFiles.Font, FontStyle.Bold | FontStyle.Underline));
                                 item.SubItems.Add("http://" + this._username + this.urlPath + pubfile.URL, System.Drawing.Color.Blue, lvSharedFiles.BackColor, font);
                                 item.SubItems.Add(pubfile.ContentType.Description);
                                 item.SubItems.Add(pubfile.CreateDate.ToString("dd MMMM yyyy"));
@@ -173,7 +173,7 @@ namespace LorraRa
                             {
                                 ListViewItem item = lvAdverts.Items.Add(pubfile.Filename);
                                 item.SubItems.Add(pubfile.Title);
-                                Font font = new Font(this.lvSharedFiles.Font, FontStyle.Bold | FontStyle.Underline);
+                                Font font = linkFont ?? (linkFont = new Font(this.lvSharedFiles.Font, FontStyle.Bold | FontStyle.Underline));
                                 item.SubItems.Add("http://" + this._username + this.urlPath + pubfile.URL, System.Drawing.Color.Blue, lvSharedFiles.BackColor, font);
                                 item.SubItems.Add(pubfile.ContentType.Description);
                                 item.SubItems.Add(pubfile.CreateDate.ToString("dd MMMM yyyy"));
@@ -437,7 +437,7 @@ namespace LorraRa
                 brush = SystemBrushes.HighlightText;
                 // Selected rows get the highlight colours. Other rows alternate the window colour
                 // on even indexes and light cyan on odd ones, with unpublished items in dim grey.
-                e.Graphics.FillRectangle(new SolidBrush(SystemColors.Highlight), e.Bounds);
+                e.Graphics.FillRectangle(SystemBrushes.Highlight, e.Bounds);
             }
             else
             {
@@ -452,11 +452,11 @@ namespace LorraRa
 
                 if (e.ItemIndex % 2 == 0)
                 {
-                    e.Graphics.FillRectangle(new SolidBrush(SystemColors.Window), e.Bounds);
+                    e.Graphics.FillRectangle(SystemBrushes.Window, e.Bounds);
                 }
                 else
                 {
-                    e.Graphics.FillRectangle(new SolidBrush(Color.LightCyan), e.Bounds);
+                    e.Graphics.FillRectangle(Brushes.LightCyan, e.Bounds);
                 }
             }
 
@@ -495,7 +495,7 @@ namespace LorraRa
             {
                 // selected items
                 brush = SystemBrushes.HighlightText;
-                e.Graphics.FillRectangle(new SolidBrush(SystemColors.Highlight), e.Bounds);
+                e.Graphics.FillRectangle(SystemBrushes.Highlight, e.Bounds);
             }
             else
             {
@@ -514,11 +514,11 @@ namespace LorraRa
 
                 if (e.ItemIndex % 2 == 0)
                 {
-                    e.Graphics.FillRectangle(new SolidBrush(SystemColors.Window), e.Bounds);
+                    e.Graphics.FillRectangle(SystemBrushes.Window, e.Bounds);
                 }
                 else
                 {
-                    e.Graphics.FillRectangle(new SolidBrush(Color.LightCyan), e.Bounds);
+                    e.Graphics.FillRectangle(Brushes.LightCyan, e.Bounds);
                 }
             }
 
@@ -737,6 +737,8 @@ namespace LorraRa
 
         private int sortCol = 0;
         private ListViewColumnSorter lvwColumnSorter;
+        // The URL cells' font, made once and shared by every row.
+        private Font linkFont;
         /// <summary>
         /// Handles header clicks for both lists and only updates the shared sorter. Clicking the
         /// same column reverses the direction; a new column starts ascending.
