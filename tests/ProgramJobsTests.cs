@@ -445,6 +445,27 @@ namespace Tests
         }
 
         [Fact]
+        public void SignInFailsWhenTheCategoriesCannotBeFetched()
+        {
+            if (app.LoggedIn) { app.Later(() => ((ToolStripMenuItem)app.Field("mnu_LogOut")).PerformClick()); Until(() => !app.LoggedIn); Thread.Sleep(2000); app.Later((Action)(() => ProgramFixture.Call(app.Main, "MnuLogIn_Click", null, EventArgs.Empty))); }
+            string content = Path.Combine(app.Server.Data, "content.xml"), kept = File.ReadAllText(content);
+            File.WriteAllText(content, "<ContentTypes>");
+            try
+            {
+                app.SignIn("alice", "secret");
+                Assert.Equal("Invalid user name and password.  Please try again", app.Answer(DialogResult.OK));
+                Assert.False(app.LoggedIn);
+                Assert.Null(app.Field("_Publisher"));
+            }
+            finally
+            {
+                File.WriteAllText(content, kept);
+            }
+            Thread.Sleep(2000);
+            app.Later((Action)(() => ProgramFixture.Call(app.Main, "MnuLogIn_Click", null, EventArgs.Empty)));
+        }
+
+        [Fact]
         public void TagsSplitOnCommasWithoutDuplicatesUpToThirty()
         {
             FrmPublishing main = app.SignedIn();

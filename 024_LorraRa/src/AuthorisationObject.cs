@@ -123,7 +123,8 @@ namespace LorraRa
             }
             catch
             {
-              
+                // No call went out, so no completion event will come: the failure is reported here.
+                DoLogInComplete(false, AuthorisationErrorType.notKnown);
             }
 
         }
@@ -156,7 +157,7 @@ namespace LorraRa
             }
             catch (Exception e1)
             {
-                AuthorisationErrorType errtype = AuthorisationExceptionHandler.processException(e1.InnerException.Message);
+                AuthorisationErrorType errtype = AuthorisationExceptionHandler.processException((e1.InnerException ?? e1).Message);
                 _userID = 0;
                 _sessionID = Guid.Empty;
                 DoLogInComplete(false, errtype);

@@ -72,6 +72,7 @@ namespace LorraRa
         public void ResetForm()
         {
             btnOK.Enabled = false;
+            btnCancel.Enabled = true;
             edtUserName.Text = "";
             edtPassword.Text = "";
             edtUserName.Focus();
@@ -130,9 +131,10 @@ namespace LorraRa
             SetMoverControl(PnlDetails);
             SetMoverControl(PnlControls);           
 
-            // if auto login do automatic login
+            // if auto login do automatic login, once the form shows: during Load the button
+            // cannot be selected yet, so a click there is ignored
             if (_doAutoLogin)
-                btnOK.PerformClick();
+                BeginInvoke(new MethodInvoker(btnOK.PerformClick));
         }
 
         /// <summary>

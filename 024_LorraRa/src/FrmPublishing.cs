@@ -2284,6 +2284,9 @@ namespace LorraRa
 				}
 				catch (Exception)
 				{
+					// Without the lists nothing can be published, so the login fails: the
+					// login's completion handler reports it as failed, which logs out again.
+					throw;
 				}
 			}
 			else
@@ -2590,8 +2593,12 @@ namespace LorraRa
 				SetLoggedIn(false);
 				MessageBox.Show("Invalid user name and password.  Please try again");
 			}
-			LoginForm.Password = "";
-			LoginForm.btnCancel.Enabled = true;
+			// After a login the dialog is closed, and may already be gone.
+			if (LoginForm != null)
+			{
+				LoginForm.Password = "";
+				LoginForm.btnCancel.Enabled = true;
+			}
 		}
 
         private void OnLogoutComplete(object source, System.EventArgs e, bool Result)
