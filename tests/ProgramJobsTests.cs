@@ -445,6 +445,54 @@ namespace Tests
         }
 
         [Fact]
+        public void AnEmptyPublishedFileGivesAnEmptyListAndAnEditMessageBeforeSignInIsIgnored()
+        {
+            Publish("delta.txt", false, "four");
+            string data = (string)app.Field("PublishedDataFile");
+            app.Exit();
+            File.WriteAllText(data, "");
+            app.Start();
+            FrmLogin login = app.Login;
+            MemoryStream guid = new MemoryStream();
+            BinaryWriter w = new BinaryWriter(guid);
+            w.Write((short)0); w.Write((short)36); w.Write(Guid.NewGuid().ToString().ToCharArray());
+            app.On(() =>
+            {
+                DataObject o = new DataObject();
+                o.SetData("CF_IZIMIFILEFORMAT", false, guid);
+                Clipboard.SetDataObject(o);
+                Message m = Message.Create(app.Main.Handle, (int)(uint)app.Field("WM_PUBLISH"), IntPtr.Zero, (IntPtr)500);
+                ProgramFixture.Call(app.Main, "WndProc", m);
+            });
+            app.SignIn("alice", "secret");
+            Until(() => app.LoggedIn && app.Field("MelvefenForm") != null);
+            Assert.Empty(app.On(() => ((PublishedFileList)app.Field("_PublishedFiles")).PublishedFiles));
+        }
+
+        [Fact]
+        public void AnExpiredSessionLogsOutOnTheUIThread()
+        {
+            FrmPublishing main = app.SignedIn();
+            AuthorisationObject auth = (AuthorisationObject)app.Field("authobj");
+            Thread ui = app.On(() => Thread.CurrentThread), loggedOut = null;
+            LogOutCompleteHandler done = (s, e, r) => loggedOut = Thread.CurrentThread;
+            app.On(() => auth.logOutComplete += done);
+            app.Server.Restart();
+            try
+            {
+                app.Later(() => ProgramFixture.Call(main, "DoSynchronizeContent"));
+                Assert.Same(ui, Until(() => loggedOut));
+                Until(() => !app.LoggedIn);
+            }
+            finally
+            {
+                app.On(() => auth.logOutComplete -= done);
+            }
+            Thread.Sleep(2000);
+            app.Later((Action)(() => ProgramFixture.Call(main, "MnuLogIn_Click", null, EventArgs.Empty)));
+        }
+
+        [Fact]
         public void SignInFailsWhenTheCategoriesCannotBeFetched()
         {
             if (app.LoggedIn) { app.Later(() => ((ToolStripMenuItem)app.Field("mnu_LogOut")).PerformClick()); Until(() => !app.LoggedIn); Thread.Sleep(2000); app.Later((Action)(() => ProgramFixture.Call(app.Main, "MnuLogIn_Click", null, EventArgs.Empty))); }

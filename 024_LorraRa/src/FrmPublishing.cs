@@ -1457,12 +1457,14 @@ namespace LorraRa
 
 			
 
+			// The item is looked up in the list the box is bound to, which holds copies.
+			ContentTypeList boundtypes = (ContentTypeList)Cmbo_Categories.DataSource;
 			LocalContentType fct = null;
-			for (int count = 0; (fct == null) && (count < this._contenttypelist.Count); count++)
+			for (int count = 0; (fct == null) && (count < boundtypes.Count); count++)
 			{
-				if (pf.ContentType.ID == this._contenttypelist[count].ID)
+				if (pf.ContentType.ID == boundtypes[count].ID)
 				{
-					fct = this._contenttypelist[count];
+					fct = boundtypes[count];
 				}
 			}
 			Cmbo_Categories.SelectedItem = fct;
@@ -1689,6 +1691,10 @@ namespace LorraRa
 						{
 							this._PublishedFiles = new PublishedFileList();
 						}
+					}
+					else
+					{
+						this._PublishedFiles = new PublishedFileList();
 					}
 				}
 				catch
@@ -2475,8 +2481,8 @@ namespace LorraRa
 				AppExiting = false;
 				this.CloseForm();
 			}
-			// An error thread may log out at the same time (a call in flight when the session
-			// ends), so the manager is taken at once and stopped by one of them only.
+			// An error's logout may follow the user's (a call in flight when the session ends),
+			// so the manager is taken at once and stopped by one of them only.
 			AccessPointManager manager = Interlocked.Exchange(ref this.accessPointManager, null);
 			if (manager != null)
 			{
@@ -2809,7 +2815,7 @@ namespace LorraRa
 						PublishedFile pf = null;
 						// The GUID is matched only against items already in the local list. The
 						// clipboard is cleared whether or not an item was found.
-						if (_PublishedFiles.PublishedFiles.Count > 0)
+						if ((_PublishedFiles != null) && (_PublishedFiles.PublishedFiles.Count > 0))
 						{
 							foreach (PublishedFile pfx in _PublishedFiles.PublishedFiles)
 							{
@@ -3505,12 +3511,15 @@ namespace LorraRa
         /// </summary>
         private void ProcessAuthorisationErrors(string ErrorMessage)
         {
-            accessPointListProvider.SuspendWebServiceCalls();
+            if (accessPointListProvider != null)
+            {
+                accessPointListProvider.SuspendWebServiceCalls();
+            }
             try
             {
                 AuthorisationErrorType ErrorType = AuthorisationExceptionHandler.processException(ErrorMessage);
-                // The decision runs on a background thread. DoLogOut reaches the form through
-                // CloseForm, which marshals to the UI thread with Invoke.
+                // The decision runs on a background thread. A logout is posted to the UI thread, as
+                // it closes the windows and may open the login dialog.
                 Thread errorThread = new Thread(new ParameterizedThreadStart(DoErrorThread));
                 errorThread.IsBackground = true;
                 errorThread.Start(ErrorType);
@@ -3535,7 +3544,7 @@ namespace LorraRa
                 case AuthorisationErrorType.passwordChanged:
                 case AuthorisationErrorType.sessionExpired:
                 case AuthorisationErrorType.userBlocked:
-                    DoLogOut(et);
+                    this.BeginInvoke(new MethodInvoker(delegate { DoLogOut(et); }));
                     break;
                 default:
                     if (accessPointListProvider != null)
