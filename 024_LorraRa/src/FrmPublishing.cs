@@ -1457,12 +1457,14 @@ namespace LorraRa
 
 			
 
+			// The item is looked up in the list the box is bound to, which holds copies.
+			ContentTypeList boundtypes = (ContentTypeList)Cmbo_Categories.DataSource;
 			LocalContentType fct = null;
-			for (int count = 0; (fct == null) && (count < this._contenttypelist.Count); count++)
+			for (int count = 0; (fct == null) && (count < boundtypes.Count); count++)
 			{
-				if (pf.ContentType.ID == this._contenttypelist[count].ID)
+				if (pf.ContentType.ID == boundtypes[count].ID)
 				{
-					fct = this._contenttypelist[count];
+					fct = boundtypes[count];
 				}
 			}
 			Cmbo_Categories.SelectedItem = fct;
@@ -1689,6 +1691,10 @@ namespace LorraRa
 						{
 							this._PublishedFiles = new PublishedFileList();
 						}
+					}
+					else
+					{
+						this._PublishedFiles = new PublishedFileList();
 					}
 				}
 				catch
@@ -2284,6 +2290,9 @@ namespace LorraRa
 				}
 				catch (Exception)
 				{
+					// Without the lists nothing can be published, so the login fails: the
+					// login's completion handler reports it as failed, which logs out again.
+					throw;
 				}
 			}
 			else
@@ -2472,8 +2481,8 @@ namespace LorraRa
 				AppExiting = false;
 				this.CloseForm();
 			}
-			// An error thread may log out at the same time (a call in flight when the session
-			// ends), so the manager is taken at once and stopped by one of them only.
+			// An error's logout may follow the user's (a call in flight when the session ends),
+			// so the manager is taken at once and stopped by one of them only.
 			AccessPointManager manager = Interlocked.Exchange(ref this.accessPointManager, null);
 			if (manager != null)
 			{
@@ -2590,8 +2599,12 @@ namespace LorraRa
 				SetLoggedIn(false);
 				MessageBox.Show("Invalid user name and password.  Please try again");
 			}
-			LoginForm.Password = "";
-			LoginForm.btnCancel.Enabled = true;
+			// After a login the dialog is closed, and may already be gone.
+			if (LoginForm != null)
+			{
+				LoginForm.Password = "";
+				LoginForm.btnCancel.Enabled = true;
+			}
 		}
 
         private void OnLogoutComplete(object source, System.EventArgs e, bool Result)
@@ -2802,7 +2815,7 @@ namespace LorraRa
 						PublishedFile pf = null;
 						// The GUID is matched only against items already in the local list. The
 						// clipboard is cleared whether or not an item was found.
-						if (_PublishedFiles.PublishedFiles.Count > 0)
+						if ((_PublishedFiles != null) && (_PublishedFiles.PublishedFiles.Count > 0))
 						{
 							foreach (PublishedFile pfx in _PublishedFiles.PublishedFiles)
 							{
@@ -3498,12 +3511,15 @@ namespace LorraRa
         /// </summary>
         private void ProcessAuthorisationErrors(string ErrorMessage)
         {
-            accessPointListProvider.SuspendWebServiceCalls();
+            if (accessPointListProvider != null)
+            {
+                accessPointListProvider.SuspendWebServiceCalls();
+            }
             try
             {
                 AuthorisationErrorType ErrorType = AuthorisationExceptionHandler.processException(ErrorMessage);
-                // The decision runs on a background thread. DoLogOut reaches the form through
-                // CloseForm, which marshals to the UI thread with Invoke.
+                // The decision runs on a background thread. A logout is posted to the UI thread, as
+                // it closes the windows and may open the login dialog.
                 Thread errorThread = new Thread(new ParameterizedThreadStart(DoErrorThread));
                 errorThread.IsBackground = true;
                 errorThread.Start(ErrorType);
@@ -3528,7 +3544,7 @@ namespace LorraRa
                 case AuthorisationErrorType.passwordChanged:
                 case AuthorisationErrorType.sessionExpired:
                 case AuthorisationErrorType.userBlocked:
-                    DoLogOut(et);
+                    this.BeginInvoke(new MethodInvoker(delegate { DoLogOut(et); }));
                     break;
                 default:
                     if (accessPointListProvider != null)
