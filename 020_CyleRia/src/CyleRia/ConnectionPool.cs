@@ -409,13 +409,18 @@ namespace CyleRia
         {
             this._ownerpool = Ownerpool;
             this._endpoints = Endpoints;
-            foreach (IPEndPoint item in this._endpoints)
+            // Held while the threads are added, so one that finishes at once waits for the whole
+            // list before it walks it.
+            lock (this)
             {
-                ParameterizedThreadStart pThreadstart = new ParameterizedThreadStart(DoConnect);
-                Thread pconnectThread = new Thread(pThreadstart);
-                pconnectThread.Name = "Connection Pool : Connector Thread";
-                this._threadlist.Add(pconnectThread);
-                pconnectThread.Start(item);
+                foreach (IPEndPoint item in this._endpoints)
+                {
+                    ParameterizedThreadStart pThreadstart = new ParameterizedThreadStart(DoConnect);
+                    Thread pconnectThread = new Thread(pThreadstart);
+                    pconnectThread.Name = "Connection Pool : Connector Thread";
+                    this._threadlist.Add(pconnectThread);
+                    pconnectThread.Start(item);
+                }
             }
             // With no endpoints no thread ever reports back, so the event is set here or the
             // waiting caller would never return.
