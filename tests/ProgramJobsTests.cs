@@ -210,7 +210,7 @@ namespace Tests
         void Select(ListView list, int row) { app.On(() => { list.SelectedIndices.Clear(); list.SelectedIndices.Add(row); }); }
 
         /// <summary>Publishes a file queued as the partner programs queue one, through the wizard's pages as a user would; the item once it has its URL.</summary>
-        PublishedFile Publish(string name, bool advert, string tags)
+        PublishedFile Publish(string name, bool advert, string tags, string category = null)
         {
             string path = Path.Combine(app.Dir, name);
             if (name.EndsWith(".png")) using (Bitmap b = new Bitmap(200, 100)) b.Save(path);
@@ -225,8 +225,9 @@ namespace Tests
                 press("btnNext");
                 ((RadioButton)app.Field(advert ? "RadAdvert" : "RadFiles")).Checked = true;
                 press("btnNext");
-                ComboBox category = (ComboBox)app.Field("Cmbo_Categories");
-                if (category.SelectedIndex <= 0) category.SelectedIndex = 1;
+                ComboBox categories = (ComboBox)app.Field("Cmbo_Categories");
+                if (category != null) categories.SelectedIndex = categories.FindString(category);
+                if (categories.SelectedIndex <= 0) categories.SelectedIndex = 1;
                 press("btnNext");
                 press("btnNext");
                 ((TextBox)app.Field("edtTags")).Text = tags;
@@ -282,7 +283,7 @@ namespace Tests
         [Fact]
         public void MyMelvefenEditsUnpublishesRepublishesMailsAndDeletes()
         {
-            PublishedFile pf = Publish("charlie.mp3", false, "three");
+            PublishedFile pf = Publish("charlie.mp3", false, "three", "Video");
             FrmMyMelvefen my = app.MyMelvefen;
             ListView files = (ListView)Get(my, "lvSharedFiles");
             Func<int> row = () => app.On(() => Rows(my, "lvSharedFiles").FindIndex(r => r.Last() == pf.UniqueID.ToString()));
@@ -295,7 +296,10 @@ namespace Tests
             Gui.Wizard.Wizard wizard = (Gui.Wizard.Wizard)app.Field("WzdPublishing");
             app.On(() =>
             {
-                for (int i = 0; i < 3; i++) ProgramFixture.Find<Button>(wizard, "btnNext").PerformClick();
+                for (int i = 0; i < 2; i++) ProgramFixture.Find<Button>(wizard, "btnNext").PerformClick();
+                // The category page keeps the item's own category instead of the one its file type suggests.
+                Assert.Equal("Video", ((ComboBox)app.Field("Cmbo_Categories")).Text);
+                ProgramFixture.Find<Button>(wizard, "btnNext").PerformClick();
                 ((TextBox)app.Field("EdtTitle")).Text = "Charlie live";
                 ProgramFixture.Find<Button>(wizard, "btnNext").PerformClick();
                 ProgramFixture.Find<Button>(wizard, "btnFinish").PerformClick();

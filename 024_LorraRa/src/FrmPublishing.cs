@@ -1457,14 +1457,12 @@ namespace LorraRa
 
 			
 
-			// The item is looked up in the list the box is bound to, which holds copies.
-			ContentTypeList boundtypes = (ContentTypeList)Cmbo_Categories.DataSource;
 			LocalContentType fct = null;
-			for (int count = 0; (fct == null) && (count < boundtypes.Count); count++)
+			for (int count = 0; (fct == null) && (count < this._contenttypelist.Count); count++)
 			{
-				if (pf.ContentType.ID == boundtypes[count].ID)
+				if (pf.ContentType.ID == this._contenttypelist[count].ID)
 				{
-					fct = boundtypes[count];
+					fct = this._contenttypelist[count];
 				}
 			}
 			Cmbo_Categories.SelectedItem = fct;
@@ -3447,14 +3445,14 @@ namespace LorraRa
         /// <summary>
         /// The category is guessed from the file's MIME type. For example, application/zip selects
         /// the first category starting with "archive". FindString returns -1 when nothing matches,
-        /// which leaves Next disabled below.
+        /// which leaves Next disabled below. An item being edited keeps the category it has.
         /// </summary>
         private void PgeSelectCategory_ShowFromNext(object sender, EventArgs e)
         {
             this.Cmbo_Categories.Focus();
 
             string extension = FileExtensionHelper.GetHeaderTypeForExtension(Path.GetExtension(this.EdtFilePath.Text));
-            if (extension != System.Net.Mime.MediaTypeNames.Application.Octet)
+            if (extension != System.Net.Mime.MediaTypeNames.Application.Octet && this._EditingFile == null)
             {
                 // The type is split at the slash into a prefix and a postfix, and both are
                 // compared in lower case.
