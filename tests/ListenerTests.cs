@@ -206,6 +206,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ListenPortInUseDoesNotEndTheProcess()
+        {
+            TcpListener busy = new TcpListener(IPAddress.Any, 0);
+            busy.Start();
+            try
+            {
+                CyleRia.ConnectionPool pool = new CyleRia.ConnectionPool(((IPEndPoint)busy.LocalEndpoint).Port);
+                // The listener thread binds the port now; a bind error left to that thread ends the process.
+                Thread.Sleep(500);
+                pool.CloseDownConnections();
+            }
+            finally { busy.Stop(); }
+        }
+
+        [Fact]
         public void OutboundConnectionReadsPeerMessagesAndIsReused()
         {
             TcpListener peer = new TcpListener(IPAddress.Loopback, 0);

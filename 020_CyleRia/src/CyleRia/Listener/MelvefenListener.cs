@@ -108,7 +108,16 @@ namespace CyleRia.Listener
             System.Net.IPAddress MYIP = System.Net.Dns.GetHostEntry(strHostName).AddressList[0];
             // Binds on all local interfaces.
             this._Listener = new TcpListener(System.Net.IPAddress.Any , this.ListenPort);
-            this._Listener.Start();
+            try
+            {
+                this._Listener.Start();
+            }
+            catch (SocketException e)
+            {
+                // A port already in use is logged; left to this thread, it would end the process.
+                Log.Exception("MelvefenListener DoListen: cannot listen on port " + this.ListenPort, e);
+                return;
+            }
             // The stop event is checked only between accepts, because AcceptSocket blocks until a
             // peer arrives or the listener stops.
             while (!_EventStopThread.WaitOne(0,true))
