@@ -37,7 +37,7 @@ namespace Melvefen.Logging
                 Log.ExceptionReceived -= new ExceptionEventHandler(Log_ExceptionReceived);
                 Log.DebugReceived -= new MessageEventHandler(Log_DebugReceived);
 
-                // Each kind is tested on its own, so the level works as a mask: MESSAGE | ERROR
+                // Each kind is tested on its own, so the level works as a mask: Message | Error
                 // subscribes just those two.
                 if ((logLevel & Log.LogMessageType.Message) == Log.LogMessageType.Message)
                     Log.MessageReceived += new MessageEventHandler(Log_MessageReceived);
