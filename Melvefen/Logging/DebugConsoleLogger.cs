@@ -85,7 +85,7 @@ namespace Melvefen.Logging
         {
             // DateTime.Now is read twice, so the date and time can fall on different days when
             // called at midnight.
-            string hourText = DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToLongTimeString();
+            string timeStamp = DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToLongTimeString();
 
             // получаем имя текущего потока, из которого происходил вызов метода
             String thread = ""; string t = Thread.CurrentThread.Name; int h = Thread.CurrentThread.GetHashCode();
@@ -94,7 +94,7 @@ namespace Melvefen.Logging
             if (t != null) thread = t; thread += "{" + h + "}";
 
             // #define DEBUG at the top keeps this call compiled even in release builds.
-            Debug.WriteLine(hourText + ":" + thread + ":" + message);
+            Debug.WriteLine(timeStamp + ":" + thread + ":" + message);
         }
     }
 }
