@@ -32,13 +32,13 @@ namespace Melvefen.Logging
 				if (logLevelString != null)
 				{
 					string[] logLevelSplit = logLevelString.Split("|".ToCharArray());
-					Log.LogMessageType logLevel = (Log.LogMessageType)0;
+					Log.LogMessageType logLevel = Log.LogMessageType.None;
 					foreach (string logLevelParameter in logLevelSplit)
 					{
 						// The first name sets the flags and later names are OR'ed in, so "A|B"
 						// enables both. An unknown name makes Enum.Parse throw, and the default
 						// level is used instead.
-						if (logLevel == (Log.LogMessageType)0)
+						if (logLevel == Log.LogMessageType.None)
 							logLevel = (Log.LogMessageType)Enum.Parse(typeof(Log.LogMessageType), logLevelParameter);
 						else
 							logLevel |= (Log.LogMessageType)Enum.Parse(typeof(Log.LogMessageType), logLevelParameter);
