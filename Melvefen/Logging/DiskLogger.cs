@@ -212,12 +212,12 @@ namespace Melvefen.Logging
 
 		FileStream GetLogFileFileStream()
 		{
-			bool noFileNameFound = false;
+			bool newFilenameNeeded = false;
 			while (logFileStream == null)
 			{
 				try
 				{
-					string logFilename = GetLogFilename(noFileNameFound);
+					string logFilename = GetLogFilename(newFilenameNeeded);
 					if (logFilename == null)
 						return null;
 
@@ -233,9 +233,9 @@ namespace Melvefen.Logging
 					// Marks the next GetLogFilename call to skip existing files, so a locked file
 					// is left for a new suffixed one. If that new file cannot be opened either, the
 					// failure lasts (e.g. no write permission) and null is returned.
-					if (noFileNameFound)
+					if (newFilenameNeeded)
 						return null;
-					noFileNameFound = true;
+					newFilenameNeeded = true;
 					try
 					{
 						if (logFileStream != null)
