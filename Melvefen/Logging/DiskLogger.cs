@@ -32,13 +32,13 @@ namespace Melvefen.Logging
 				if (logLevelString != null)
 				{
 					string[] logLevelSplit = logLevelString.Split("|".ToCharArray());
-					Log.LogMessageType logLevel = (Log.LogMessageType)0;
+					Log.LogMessageType logLevel = Log.LogMessageType.None;
 					foreach (string logLevelParameter in logLevelSplit)
 					{
 						// The first name sets the flags and later names are OR'ed in, so "A|B"
 						// enables both. An unknown name makes Enum.Parse throw, and the default
 						// level is used instead.
-						if (logLevel == (Log.LogMessageType)0)
+						if (logLevel == Log.LogMessageType.None)
 							logLevel = (Log.LogMessageType)Enum.Parse(typeof(Log.LogMessageType), logLevelParameter);
 						else
 							logLevel |= (Log.LogMessageType)Enum.Parse(typeof(Log.LogMessageType), logLevelParameter);
@@ -212,12 +212,12 @@ namespace Melvefen.Logging
 
 		FileStream GetLogFileFileStream()
 		{
-			bool noFileNameFound = false;
+			bool newFilenameNeeded = false;
 			while (logFileStream == null)
 			{
 				try
 				{
-					string logFilename = GetLogFilename(noFileNameFound);
+					string logFilename = GetLogFilename(newFilenameNeeded);
 					if (logFilename == null)
 						return null;
 
@@ -233,9 +233,9 @@ namespace Melvefen.Logging
 					// Marks the next GetLogFilename call to skip existing files, so a locked file
 					// is left for a new suffixed one. If that new file cannot be opened either, the
 					// failure lasts (e.g. no write permission) and null is returned.
-					if (noFileNameFound)
+					if (newFilenameNeeded)
 						return null;
-					noFileNameFound = true;
+					newFilenameNeeded = true;
 					try
 					{
 						if (logFileStream != null)
