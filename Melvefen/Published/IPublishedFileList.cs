@@ -28,7 +28,7 @@ namespace Melvefen.Published
         /// <summary>
         /// PublishedFileList matches this string against URL, not against the file name.
         /// </summary>
-        PublishedFile GetPublishedFile(string FileName);
+        PublishedFile GetPublishedFile(string URL);
 
         PublishedFile GetPublishedFile(Guid FileID);
     }
