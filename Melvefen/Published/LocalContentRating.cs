@@ -59,7 +59,7 @@ namespace Melvefen.Published
             {
                 return false;
             }
-            else if (obj == (object)this)
+            else if (obj == this)
             {
                 return true;
             }

@@ -65,7 +65,7 @@ namespace Melvefen.Published
             {
                 return false;
             }
-            else if (obj == (object)this)
+            else if (obj == this)
             {
                 return true;
             }
