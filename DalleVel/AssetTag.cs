@@ -5,14 +5,14 @@ namespace DalleVel
     /// </summary>
     public class AssetTag
     {
-        private AssetTagRef _assetRef;
+        private AssetTagRef _assetTagRef;
         private AssetTagType _tagType;
         private string _textTag;
 
         public AssetTagRef AssetTagRef
         {
-            set { _assetRef = value; }
-            get { return _assetRef; }
+            set { _assetTagRef = value; }
+            get { return _assetTagRef; }
         }
 
         public AssetTagType TagType
@@ -29,7 +29,7 @@ namespace DalleVel
 
         public AssetTag()
         {
-            _assetRef = new AssetTagRef(-1);
+            _assetTagRef = new AssetTagRef(-1);
             _tagType = AssetTagType.Undefined;
             _textTag = "";
         }
