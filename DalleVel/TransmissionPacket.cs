@@ -64,14 +64,14 @@ namespace DalleVel
             //such as a smiley face.
             string packetHeader = encoding.GetString(InputStream, 0, InputStream.Length);
             string packetHeader_line_wip = "";
-            string packetHeader_phil_wip = "";
+            string packetHeader_value_wip = "";
             int startIndex = packetHeader.IndexOf("\n");
             int oldIndex = -1;
-            bool gone = false;
+            bool headersEnded = false;
 
             do
             {
-                if (startIndex >= 0 && gone == false)
+                if (startIndex >= 0 && headersEnded == false)
                 {
                     packetHeader_line_wip = packetHeader.Substring(oldIndex + 1, startIndex - (oldIndex + 1)).TrimEnd('\r');
                     oldIndex = startIndex;
@@ -86,14 +86,14 @@ namespace DalleVel
 
                 try
                 {
-                    packetHeader_phil_wip = packetHeader_line_wip.Substring(packetHeader_line_wip.IndexOf(" ")).Trim();
+                    packetHeader_value_wip = packetHeader_line_wip.Substring(packetHeader_line_wip.IndexOf(" ")).Trim();
                     packetHeader_line_wip = packetHeader_line_wip.Substring(0, packetHeader_line_wip.IndexOf(" ")).ToUpper().Trim();
                 }
                 catch (Exception)
                 {
                 }
 
-                if (gone == false)
+                if (headersEnded == false)
                 {
                     switch (packetHeader_line_wip)
                     {
@@ -103,7 +103,7 @@ namespace DalleVel
                         case "HEAD":
                             try
                             {
-                                _pageRequested = packetHeader_phil_wip.Substring(0, packetHeader_phil_wip.IndexOf(" ")).ToUpper().Trim();
+                                _pageRequested = packetHeader_value_wip.Substring(0, packetHeader_value_wip.IndexOf(" ")).ToUpper().Trim();
                             }
                             catch (Exception)
                             {
@@ -114,24 +114,24 @@ namespace DalleVel
                         case "DESTINATION:":
                             try
                             {
-                                _destination = packetHeader_phil_wip.Substring(0, packetHeader_phil_wip.IndexOf(" ")).Trim();
+                                _destination = packetHeader_value_wip.Substring(0, packetHeader_value_wip.IndexOf(" ")).Trim();
                             }
                             catch (Exception)
                             {
-                                _destination = packetHeader_phil_wip;
+                                _destination = packetHeader_value_wip;
                             }
                             break;
 
                         case "ENCRYPTION-KEY:":
-                            _encryptionKey = packetHeader_phil_wip;
+                            _encryptionKey = packetHeader_value_wip;
                             break;
 
                         case "ENCODING:":
-                            _encodingMethod = packetHeader_phil_wip;
+                            _encodingMethod = packetHeader_value_wip;
                             break;
 
                         case "DATA-LENGTH:":
-                            _datalength = long.Parse(packetHeader_phil_wip);
+                            _datalength = long.Parse(packetHeader_value_wip);
                             break;
 
                         case "USER-AGENT:":
@@ -139,7 +139,7 @@ namespace DalleVel
                             break;
 
                         case "MESSAGE-TYPE:":
-                            _packettype = (PacketType)Enum.Parse(typeof(PacketType), packetHeader_phil_wip);
+                            _packettype = (PacketType)Enum.Parse(typeof(PacketType), packetHeader_value_wip);
                             break;
 
                         case "IZIMICLIENT:":
@@ -153,7 +153,7 @@ namespace DalleVel
 
                         case "":
                             //loops around the while loop n' doesnt care about anything after it
-                            gone = true;
+                            headersEnded = true;
                             this._data = packetHeader.Substring(oldIndex + 1);
                             break;
                     }
@@ -189,7 +189,7 @@ namespace DalleVel
         public Byte[] ToArray()
         {
             Encoding encoding = System.Text.Encoding.GetEncoding(BaseInformation.DefaultEncoding); // bytes at a time.
-            string outputBytes = "";
+            string outputText = "";
             string delimiter = "\n";
 
             Random random = new Random();
@@ -237,12 +237,12 @@ namespace DalleVel
             story.Append(delimiter);
             story.Append(_data);
 
-            outputBytes = story.ToString();
+            outputText = story.ToString();
 
             MemoryStream memoryStream = new MemoryStream();
             BinaryWriter sw = new BinaryWriter(new BufferedStream(memoryStream));
 
-            sw.Write(encoding.GetBytes(outputBytes));
+            sw.Write(encoding.GetBytes(outputText));
 
             sw.Flush();
 
