@@ -22,8 +22,7 @@ namespace Melvefen.Serialization
             // If the bytes do not yield a BaggedObject, the as cast gives null and reading Object
             // below throws.
             BaggedObject baggedObject = Serializer.Deserialize(bytes, typeof(BaggedObject)) as BaggedObject;
-            IBaggable baggable = baggedObject.Object;
-            return baggable;
+            return baggedObject.Object;
         }
 
         /// <summary>
