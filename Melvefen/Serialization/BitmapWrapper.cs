@@ -24,9 +24,7 @@ namespace Melvefen.Serialization
             { 
                 // The stream stays open: the image reads from it for as long as it is used.
                 MemoryStream stream = new MemoryStream(data);
-                Image image = Image.FromStream(stream);
-
-                return image; 
+                return Image.FromStream(stream);
             } 
             set 
             { 

@@ -25,8 +25,7 @@ namespace Melvefen.Serialization
             // It's an IBaggable, so wrap it in a BaggedObject
             if (value is IBaggable)
             {
-                BaggedObject baggedObject = new BaggedObject((IBaggable)value);
-                return baggedObject;
+                return new BaggedObject((IBaggable)value);
             }
 
             // It's a Bitmap, wrap it in a BitmapWrapper
