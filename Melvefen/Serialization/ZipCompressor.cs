@@ -47,7 +47,7 @@ namespace Melvefen.Serialization
 
 			// ToArray still works after the stream is closed, returning only the written bytes,
 			// not the spare buffer capacity.
-			byte [] compressed = (byte[]) ms.ToArray();
+			byte [] compressed = ms.ToArray();
 
 			ms.Close();
 			
@@ -104,7 +104,7 @@ namespace Melvefen.Serialization
 			s.Close();
 			msIn.Close();			
 
-			byte [] outData = (byte[]) msOut.ToArray();
+			byte [] outData = msOut.ToArray();
 
 			msOut.Close();
 			
