@@ -90,14 +90,12 @@ namespace Melvefen.Serialization
 			int nSize = 0;				
 
 			byte[] writeData = new byte[4096];
-			int decompressedLength = 0;
 
 			// Read returns 0 only at end of stream; a shorter count mid-stream is normal, so only
 			// nSize bytes are copied.
 			while ((nSize = s.Read(writeData, 0, writeData.Length)) > 0)
 			{								 													
 				msOut.Write(writeData, 0, nSize);				
-				decompressedLength += nSize;				
 			}
 
 
