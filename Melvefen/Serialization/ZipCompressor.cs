@@ -47,7 +47,7 @@ namespace Melvefen.Serialization
 
 			// ToArray still works after the stream is closed, returning only the written bytes,
 			// not the spare buffer capacity.
-			byte [] compressed = (byte[]) ms.ToArray();
+			byte [] compressed = ms.ToArray();
 
 			ms.Close();
 			
@@ -90,21 +90,19 @@ namespace Melvefen.Serialization
 			int nSize = 0;				
 
 			byte[] writeData = new byte[4096];
-			int decompressedLength = 0;
 
 			// Read returns 0 only at end of stream; a shorter count mid-stream is normal, so only
 			// nSize bytes are copied.
 			while ((nSize = s.Read(writeData, 0, writeData.Length)) > 0)
 			{								 													
 				msOut.Write(writeData, 0, nSize);				
-				decompressedLength += nSize;				
 			}
 
 
 			s.Close();
 			msIn.Close();			
 
-			byte [] outData = (byte[]) msOut.ToArray();
+			byte [] outData = msOut.ToArray();
 
 			msOut.Close();
 			
