@@ -20,21 +20,21 @@ namespace Melvefen.WebServices
         /// <summary>
         /// A list older than 2 minutes is fetched again on the next GetAccessPointInfo call.
         /// </summary>
-        private readonly TimeSpan MAXIMUM_AGE_OF_ACCESSPOINT_LIST = TimeSpan.FromMinutes(2);
+        private readonly TimeSpan MAXIMUM_AGE_OF_ACCESSPOINT_LIST = TimeSpan.FromMinutes(MAXIMUM_AGE_OF_ACCESSPOINT_LIST_IN_MINUTES);
         private const int MAXIMUM_AGE_OF_ACCESSPOINT_LIST_IN_MINUTES = 2;
 
         /// <summary>
         /// An address that failed is skipped for 1 minute from when it was handed out, not from
         /// when the failure was reported.
         /// </summary>
-        private readonly TimeSpan MINUMUM_TIME_BEFORE_WHICH_AN_ACCESS_POINT_INFO_WILL_BE_RETURNED_AGAIN = TimeSpan.FromMinutes(1);
+        private readonly TimeSpan MINUMUM_TIME_BEFORE_WHICH_AN_ACCESS_POINT_INFO_WILL_BE_RETURNED_AGAIN = TimeSpan.FromMinutes(MINUMUM_TIME_BEFORE_WHICH_AN_ACCESS_POINT_INFO_WILL_BE_RETURNED_AGAIN_IN_MINUTES);
         private const int MINUMUM_TIME_BEFORE_WHICH_AN_ACCESS_POINT_INFO_WILL_BE_RETURNED_AGAIN_IN_MINUTES = 1;
 
         /// <summary>
         /// At most one fetch per 30 seconds; within that window an empty or stale list makes
         /// GetAccessPointInfo return null rather than fetch again.
         /// </summary>
-        private readonly TimeSpan MINIMUM_TIME_BEFORE_WEBSERVICE_CAN_BE_CALLED_AGAIN = TimeSpan.FromSeconds(30);
+        private readonly TimeSpan MINIMUM_TIME_BEFORE_WEBSERVICE_CAN_BE_CALLED_AGAIN = TimeSpan.FromSeconds(MINIMUM_TIME_BEFORE_WEBSERVICE_CAN_BE_CALLED_AGAIN_IN_SECONDS);
         private const int MINIMUM_TIME_BEFORE_WEBSERVICE_CAN_BE_CALLED_AGAIN_IN_SECONDS = 30;
 
         private readonly TimeSpan timeToWaitForWebserviceToReturn = TimeSpan.FromSeconds(20);
