@@ -167,7 +167,7 @@ namespace Melvefen.WebServices
 
                 Log.Debug("- " + ipAddress + ":" + accessPoint.Port + " - " + accessPoint.ID + "/" + accessPoint.SessionID);
 
-                accessPointInfos[i] = new AccessPointInfo(accessPoint.ID, ipAddress, (int)accessPoint.Port, accessPoint.SessionID);
+                accessPointInfos[i] = new AccessPointInfo(accessPoint.ID, ipAddress, accessPoint.Port, accessPoint.SessionID);
             }
             // The timestamp is taken only after a successful fetch, so a failed fetch keeps the
             // list counted as stale.
