@@ -51,12 +51,12 @@ namespace Gui.Wizard {
             // Tag text, so both turn bold together. A label added without a Tag is left alone.
             foreach (Control C in Controls)
                 if (C is Label)
-                    if ((C as Label).Tag != null)
-                        if ((C as Label).Tag.ToString() != StepValue.ToString())
-                            (C as Label).Font = new Font((C as Label).Font,
+                    if (C.Tag != null)
+                        if (C.Tag.ToString() != StepValue.ToString())
+                            C.Font = new Font(C.Font,
                                 FontStyle.Regular);
                         else
-                            (C as Label).Font = new Font((C as Label).Font,
+                            C.Font = new Font(C.Font,
                                 FontStyle.Bold);
 
             // Stored after clamping, so Stepvalue reads back 1 after an out-of-range set.
