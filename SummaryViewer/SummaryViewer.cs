@@ -102,7 +102,6 @@ namespace SummaryViewer
                 try
                 {
                     System.Reflection.Assembly a = System.Reflection.Assembly.GetExecutingAssembly();
-                    String[] resourceNames = a.GetManifestResourceNames();
                     // The embedded image is used when the thumbnail path does not exist or is
                     // null; if it cannot be read, the catch leaves no image.
                     Bitmap b = new Bitmap(a.GetManifestResourceStream("SummaryViewer.Resources.content.gif"));
