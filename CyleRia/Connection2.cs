@@ -140,7 +140,7 @@ namespace CyleRia {
                     if (LostConnection)
                         throw new ConnectionException(this, "Connection lost during ReadLine()");
 
-                    char c = (char)Reader.ReadChar();
+                    char c = Reader.ReadChar();
 
                     if (c == '\n')
                         done = true;
