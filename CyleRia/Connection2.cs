@@ -277,8 +277,6 @@ namespace CyleRia {
             // Cleared so a pooled instance does not carry its old name into the next use.
             this.name = null;
 
-            Exception ex;
-
             // Each resource is closed in its own try, so one failure does not stop the rest. A
             // field whose Close threw is left non-null. The writer goes first: closing the reader
             // closes the shared network stream, and the writer's buffered bytes must reach it.
@@ -286,8 +284,7 @@ namespace CyleRia {
                 try {
                     this.writer.Close();
                     this.writer = null;
-                } catch (Exception e) {
-                    ex = e;
+                } catch (Exception ex) {
                     Log.Debug(this.ToString()+": Exception thrown whilst closing the writer.\n" + ex.ToString());
                 }
             }
@@ -296,8 +293,7 @@ namespace CyleRia {
                 try {
                     this.reader.Close();
                     this.reader = null;
-                } catch(Exception e) {
-                    ex = e;
+                } catch(Exception ex) {
                     Log.Debug(this.ToString()+": Exception thrown whilst closing the reader.\n" + ex.ToString());
                 }
             }
@@ -307,8 +303,7 @@ namespace CyleRia {
                     this.bufferedStream.Close();
                     this.bufferedStream.Dispose();
                     this.bufferedStream = null;
-                } catch (Exception e) {
-                    ex = e;
+                } catch (Exception ex) {
                     Log.Debug(this.ToString()+": Exception thrown whilst closing the BufferedStream reader.\n" + ex.ToString());
                 }
             }
@@ -318,8 +313,7 @@ namespace CyleRia {
                     this.networkStream.Close();
                     this.networkStream.Dispose();
                     this.networkStream = null;
-                } catch (Exception e) {
-                    ex = e;
+                } catch (Exception ex) {
                     Log.Debug(this.ToString()+": Exception thrown whilst closing the NetworkStream.\n" + ex.ToString());
                 }
             }
@@ -327,14 +321,12 @@ namespace CyleRia {
             if (this.tcpClient != null) {
                 try {
                     this.tcpClient.Client.Close();
-                } catch (Exception e) {
-                    ex = e;
+                } catch (Exception ex) {
                     Log.Debug(this.ToString()+": Exception thrown whilst closing the tcpClient's socket.\n" + ex.ToString());
                 }
                 try {
                     this.tcpClient.Close();
-                } catch (Exception e) {
-                    ex = e;
+                } catch (Exception ex) {
                     Log.Debug(this.ToString()+": Exception thrown whilst closing the tcpClient.\n" + ex.ToString());
                 }
                 this.tcpClient = null;
@@ -351,8 +343,7 @@ namespace CyleRia {
 
                         Thread.Sleep(100);
                     }
-                } catch (Exception e) {
-                    ex = e;
+                } catch (Exception ex) {
                     Log.Warning("Error whilst trying to release the threads using the waitToUseTheConnection: "+ex.ToString());
                 }
                 
