@@ -422,8 +422,7 @@ namespace CyleRia {
         }
 
         public override string ToString() {
-            string str = Name;
-            return str;
+            return Name;
         }
 
         public IPEndPoint IPEndPoint {

@@ -247,8 +247,7 @@ namespace CyleRia
         {
             // Only connections whose client has sent data come out of the watcher. Silent ones are
             // held back or timed out there.
-            Connection2 connection = connectionWatcher.GetNextLoudConnectionTag();
-            return connection;
+            return connectionWatcher.GetNextLoudConnectionTag();
         }
 
         /// <summary>

@@ -149,9 +149,7 @@ namespace CyleRia
             int colonIndex = line.IndexOf(": ");
             // Assumes "Name: value\r\n". For "Content-Length: 42\r\n" the colon is at 14, so the
             // value starts at 16 with length 2. A line with no ": " throws.
-            string value = line.Substring(colonIndex + 2, line.Length - colonIndex - 4);
-
-            return value;
+            return line.Substring(colonIndex + 2, line.Length - colonIndex - 4);
         }
 
         public void SetHeader(string key, string value)

@@ -59,8 +59,7 @@ namespace CyleRia
 
             if (success)
             {
-                HttpHeader header = readHttpHeaderDelegate.EndInvoke(ar);
-                return header;
+                return readHttpHeaderDelegate.EndInvoke(ar);
             }
             else
             {
@@ -82,8 +81,7 @@ namespace CyleRia
             Melvefen.Logging.Log.Debug("HttpMessageReader.ReadHttpHeader() called from \"" + callingThreadName + "\"");
             try
             {
-                HttpHeader ret = new HttpHeader(connection);
-                return ret;
+                return new HttpHeader(connection);
             }
             catch (Exception e)
             {
