@@ -19,10 +19,10 @@ namespace CyleRia
             private Connection2 connection;
             private T tag;
 
-            public ConnectionTagPair(Connection2 connection, T t)
+            public ConnectionTagPair(Connection2 connection, T tag)
             {
                 this.connection = connection;
-                this.tag = t;
+                this.tag = tag;
             }
 
             public Connection2 Connection
