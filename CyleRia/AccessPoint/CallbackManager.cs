@@ -98,12 +98,12 @@ namespace CyleRia.AccessPoint
 			if (isDisposing)
 			{
                 //before setting callbacks to null, call dispose on each callback
-                Callback[] c = callbacks.ToArray();
+                Callback[] callbacksCopy = callbacks.ToArray();
                 // Works on a copy so the list is not enumerated while a Finished handler removes
                 // entries.
-                foreach (Callback c1 in c)
+                foreach (Callback callback in callbacksCopy)
                 {
-                    c1.Dispose();
+                    callback.Dispose();
                 }
 				// dispose managed resources
 				callbacks.Clear();
