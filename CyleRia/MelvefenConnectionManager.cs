@@ -32,7 +32,7 @@ namespace CyleRia
         private Timer heartbeatTimer;
         private DateTime timeOfLastHeartbeat;
 
-        private List<MelvefenConnection> jalreTia = new List<MelvefenConnection>();
+        private List<MelvefenConnection> melvefenConnections = new List<MelvefenConnection>();
         private bool isDisposed = false;
         private bool isRunning = false;
 
@@ -69,16 +69,16 @@ namespace CyleRia
         /// </summary>
         public void AddMelvefenConnection(MelvefenConnection melvefenConnection)
         {
-            //If jalreTia is null, this Manager has been closed, so the connection is not added.
-            if (jalreTia == null)
+            //If melvefenConnections is null, this Manager has been closed, so the connection is not added.
+            if (melvefenConnections == null)
             {
                 Log.Warning("MelvefenConnectionmanager: AddMelvefenConnection() has been called after MelvefenConnectionManager has closed.");
                 return;
             }
 
-            lock (jalreTia)
+            lock (melvefenConnections)
             {
-                jalreTia.Add(melvefenConnection);
+                melvefenConnections.Add(melvefenConnection);
             }
 
             
@@ -99,18 +99,18 @@ namespace CyleRia
         /// </summary>
         public void RemoveMelvefenConnection(MelvefenConnection melvefenConnection)
         {
-            if (jalreTia == null)
+            if (melvefenConnections == null)
             {
                 Log.Warning("MelvefenConnectionmanager: RemoveMelvefenConnection() has been called after MelvefenConnectionManager has closed.");
                 return;
             }
 
-            lock (jalreTia)
+            lock (melvefenConnections)
             {
-                if (jalreTia.Contains(melvefenConnection))
+                if (melvefenConnections.Contains(melvefenConnection))
                 {
                     Log.Debug("MelvefenConnectionManager.RemoveMelvefenConnection() - connection found and removed: " + melvefenConnection.Name);
-                    jalreTia.Remove(melvefenConnection);
+                    melvefenConnections.Remove(melvefenConnection);
                 }
                 else
                 {
@@ -125,25 +125,25 @@ namespace CyleRia
             OnMelvefenConnectionRemoved(melvefenConnection);
         }
 
-        public MelvefenConnection[] GetJalreTia()
+        public MelvefenConnection[] GetMelvefenConnections()
         {
-            if (jalreTia == null)
+            if (melvefenConnections == null)
                 return null;
 
-            lock (jalreTia)
+            lock (melvefenConnections)
             {
-                return jalreTia.ToArray();
+                return melvefenConnections.ToArray();
             }
         }
 
-        public int GetJalreTiaCount()
+        public int GetMelvefenConnectionCount()
         {
-            if (jalreTia == null)
+            if (melvefenConnections == null)
                 return 0;
 
-            lock (jalreTia)
+            lock (melvefenConnections)
             {
-                return jalreTia.Count;
+                return melvefenConnections.Count;
             }
         }
 
@@ -152,8 +152,8 @@ namespace CyleRia
         /// </summary>
         public bool HaveConnectionTo(IPEndPoint ipEndPoint)
         {
-            MelvefenConnection[] jalreTia = GetJalreTia();
-            foreach (MelvefenConnection aConnection in jalreTia)
+            MelvefenConnection[] melvefenConnections = GetMelvefenConnections();
+            foreach (MelvefenConnection aConnection in melvefenConnections)
             {
                 if ((aConnection.Connection != null) && aConnection.Connection.IPEndPoint.Equals(ipEndPoint))
                 {
@@ -196,7 +196,7 @@ namespace CyleRia
 
                     Stop();
 
-                    jalreTia = null;
+                    melvefenConnections = null;
                 }
                 isDisposed = true;
             }
@@ -208,7 +208,7 @@ namespace CyleRia
         /// </summary>
         private void CloseAllConnections()
         {
-            MelvefenConnection[] existingConnections = GetJalreTia();
+            MelvefenConnection[] existingConnections = GetMelvefenConnections();
 
             if ((existingConnections == null) || (existingConnections.Length == 0))
                 return;
@@ -229,8 +229,8 @@ namespace CyleRia
             WaitToClose(existingConnections);
 
 
-            lock (jalreTia)
-                jalreTia.Clear();
+            lock (melvefenConnections)
+                melvefenConnections.Clear();
 
             Log.Debug("All connections closed.");
 
@@ -242,23 +242,23 @@ namespace CyleRia
         /// </summary>
         private void WaitToClose(MelvefenConnection[] connectionsToClose)
         {
-            List<MelvefenConnection> jalreTiaToClose = new List<MelvefenConnection>(connectionsToClose);
+            List<MelvefenConnection> melvefenConnectionsToClose = new List<MelvefenConnection>(connectionsToClose);
 
             DateTime giveUpWaitingTime = DateTime.Now.AddSeconds(
                 TIME_TO_WAIT_FOR_CONNECTIONS_TO_CLOSE_IN_SECONDS);
 
-            while (jalreTiaToClose.Count > 0 && DateTime.Now < giveUpWaitingTime)
+            while (melvefenConnectionsToClose.Count > 0 && DateTime.Now < giveUpWaitingTime)
             {
                 Thread.Sleep(100);
 
-                MelvefenConnection[] anJalreTia = jalreTiaToClose.ToArray();
+                MelvefenConnection[] connectionsToCheck = melvefenConnectionsToClose.ToArray();
 
-                foreach (MelvefenConnection anMelvefenConnection in anJalreTia)
+                foreach (MelvefenConnection anMelvefenConnection in connectionsToCheck)
                 {
                     if (anMelvefenConnection.IsClosed)
                     {
                         RemoveMelvefenConnection(anMelvefenConnection);
-                        jalreTiaToClose.Remove(anMelvefenConnection);
+                        melvefenConnectionsToClose.Remove(anMelvefenConnection);
                     }
                 }
             }
