@@ -21,8 +21,7 @@ namespace CyleRia
 			int minBytesToStream = length;
 			//a princípio, colocar 1 aqui pra ele entrar no while, depois o conteúdo da variável será substituído pela quantidade de bytes de fato
 			int bytesAddedToQueue = 1; 
-			int dataLength = ByteArrayPool.ByteArraySize;
-			int streamBlockLength = dataLength;
+			int streamBlockLength = ByteArrayPool.ByteArraySize;
 			byte[] data = ByteArrayPool.Checkout (); 
 			try {
 				while (minBytesToStream > 0 && bytesAddedToQueue > 0) {
@@ -56,8 +55,7 @@ namespace CyleRia
 			int minBytesToStream = length;
 			//a princípio, colocar 1 aqui pra ele entrar no while, depois o conteúdo da variável será substituído pela quantidade de bytes de fato
 			int bytesAddedToQueue = 1; 
-			int dataLength = ByteArrayPool.ByteArraySize;
-			int streamBlockLength = dataLength;
+			int streamBlockLength = ByteArrayPool.ByteArraySize;
 			byte[] data = ByteArrayPool.Checkout (); 
 			try {
 				while (minBytesToStream > 0 && bytesAddedToQueue > 0) {
