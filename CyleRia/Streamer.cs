@@ -18,27 +18,27 @@ namespace CyleRia
 		/// <param name="length">Length</param>
 		public int Stream (Stream src, Stream dest, int length)
 		{
-			int minBytesToStream = length;
+			int bytesLeftToStream = length;
 			//a princípio, colocar 1 aqui pra ele entrar no while, depois o conteúdo da variável será substituído pela quantidade de bytes de fato
-			int bytesAddedToQueue = 1; 
+			int bytesRead = 1; 
 			int streamBlockLength = ByteArrayPool.ByteArraySize;
 			byte[] data = ByteArrayPool.Checkout (); 
 			try {
-				while (minBytesToStream > 0 && bytesAddedToQueue > 0) {
+				while (bytesLeftToStream > 0 && bytesRead > 0) {
 					// Each read asks for at most the bytes still owed, so the copy never takes
 					// more than length from src even when the pooled buffer is larger; e.g. length
 					// 10000 with a 4096 buffer reads 4096, 4096, then 1808.
-					bytesAddedToQueue = minBytesToStream >= streamBlockLength ? src.Read (data, 0, streamBlockLength) : src.Read (data, 0, minBytesToStream);
+					bytesRead = bytesLeftToStream >= streamBlockLength ? src.Read (data, 0, streamBlockLength) : src.Read (data, 0, bytesLeftToStream);
 					// A zero-byte read means the source has ended, so the loop stops short and the
 					// return value reports fewer bytes than requested.
-					if (bytesAddedToQueue == 0)
+					if (bytesRead == 0)
 						break;
 					
-					dest.Write (data, 0, bytesAddedToQueue);	
-					minBytesToStream = minBytesToStream - bytesAddedToQueue;
+					dest.Write (data, 0, bytesRead);	
+					bytesLeftToStream = bytesLeftToStream - bytesRead;
 				}
 			} catch (Exception e) {
-				Log.Exception ("bytesLeftToStream=" + minBytesToStream + "\nbytesRead=" + bytesAddedToQueue 
+				Log.Exception ("bytesLeftToStream=" + bytesLeftToStream + "\nbytesRead=" + bytesRead 
 					+ "\nstreamBlockLength=" + streamBlockLength + "\ndata.Length=" + data.Length + "+\n", e);
 			}
 			// Runs after the catch as well, so the buffer goes back to the pool even when a read
@@ -47,24 +47,24 @@ namespace CyleRia
 
 			//returns the ammount of bytes streamed
 
-			return length - minBytesToStream;
+			return length - bytesLeftToStream;
 		}
 
 		public static int Stream (BinaryReader src, Stream dest, int length)
 		{
-			int minBytesToStream = length;
+			int bytesLeftToStream = length;
 			//a princípio, colocar 1 aqui pra ele entrar no while, depois o conteúdo da variável será substituído pela quantidade de bytes de fato
-			int bytesAddedToQueue = 1; 
+			int bytesRead = 1; 
 			int streamBlockLength = ByteArrayPool.ByteArraySize;
 			byte[] data = ByteArrayPool.Checkout (); 
 			try {
-				while (minBytesToStream > 0 && bytesAddedToQueue > 0) {
-					bytesAddedToQueue = minBytesToStream >= streamBlockLength ? src.Read (data, 0, streamBlockLength) : src.Read (data, 0, minBytesToStream);
-					if (bytesAddedToQueue == 0)
+				while (bytesLeftToStream > 0 && bytesRead > 0) {
+					bytesRead = bytesLeftToStream >= streamBlockLength ? src.Read (data, 0, streamBlockLength) : src.Read (data, 0, bytesLeftToStream);
+					if (bytesRead == 0)
 						break;
-					dest.Write (data, 0, bytesAddedToQueue);	
+					dest.Write (data, 0, bytesRead);	
 					
-					minBytesToStream = minBytesToStream - bytesAddedToQueue;
+					bytesLeftToStream = bytesLeftToStream - bytesRead;
 				}
 			} finally {
 				// Nothing catches exceptions here, so a failing read or write reaches the caller,
@@ -72,7 +72,7 @@ namespace CyleRia
 				ByteArrayPool.Checkin (data);
 			}
 			
-			return length - minBytesToStream;
+			return length - bytesLeftToStream;
 		}
 	}
 }
