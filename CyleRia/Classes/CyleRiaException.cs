@@ -8,12 +8,12 @@ namespace CyleRia.Classes
     public class CyleRiaException : MelvefenException
     {
         public CyleRiaException(string position)
-            : base("100/"+position)
+            : base(ExceptionConstants.CyleRiaException + "/" + position)
         {
         }
 
         public CyleRiaException(string position, string message)
-            : base("100/" + position, message)
+            : base(ExceptionConstants.CyleRiaException + "/" + position, message)
         {
         }
         

@@ -7,6 +7,7 @@ using CyleRia.Classes;
 using Melvefen.WebServer;
 using Melvefen.Logging;
 using System.Runtime.CompilerServices;
+using DalleVel;
 
 namespace CyleRia.Listener
 {
@@ -16,9 +17,9 @@ namespace CyleRia.Listener
     public class IzimilistenerException : CyleRia.Classes.CyleRiaException
     {
         public IzimilistenerException()
-            : base("100/" + "3")
+            : base(ExceptionConstants.CyleRiaException + "/" + "3")
         {
-            Errorcode = "100/" + "3";
+            Errorcode = ExceptionConstants.CyleRiaException + "/" + "3";
         }
         /// <summary>
         /// The message is passed as the position argument, so the base receives "100/" followed by
@@ -27,7 +28,7 @@ namespace CyleRia.Listener
         public IzimilistenerException(string message)
             : base(message)
         {
-            Errorcode = "100/" + "3";
+            Errorcode = ExceptionConstants.CyleRiaException + "/" + "3";
         }
     }
     /// <summary>
