@@ -198,7 +198,7 @@ namespace CyleRia
                             EP = (System.Net.IPEndPoint)((CyleRia.Client.MelvefenClient)source).TcpClient.Client.RemoteEndPoint;
                             string Address = EP.Address.ToString();
                             int Port = EP.Port;
-                            _onIncomingClientConnected(((CyleRia.Client.MelvefenClient)source), Address, Port);
+                            _onIncomingClientConnected(source, Address, Port);
                         }
                         else
                         {
@@ -206,7 +206,7 @@ namespace CyleRia
                             EP = (System.Net.IPEndPoint)((CyleRia.Client.MelvefenClient)source).Socket.RemoteEndPoint;
                             string Address = EP.Address.ToString();
                             int Port = EP.Port;
-                            _onIncomingClientConnected(((CyleRia.Client.MelvefenClient)source), Address, Port);
+                            _onIncomingClientConnected(source, Address, Port);
                         }
                     }                    
                 }
@@ -237,7 +237,7 @@ namespace CyleRia
                             EP = (System.Net.IPEndPoint)((CyleRia.Client.MelvefenClient)source).TcpClient.Client.RemoteEndPoint;
                             string Address = EP.Address.ToString();
                             int Port = EP.Port;
-                            _onOutgoingClientConnected(((CyleRia.Client.MelvefenClient)source), Address, Port);
+                            _onOutgoingClientConnected(source, Address, Port);
                         }
                         else
                         {
@@ -245,7 +245,7 @@ namespace CyleRia
                             EP = (System.Net.IPEndPoint)((CyleRia.Client.MelvefenClient)source).Socket.RemoteEndPoint;
                             string Address = EP.Address.ToString();
                             int Port = EP.Port;
-                            _onOutgoingClientConnected(((CyleRia.Client.MelvefenClient)source), Address, Port);
+                            _onOutgoingClientConnected(source, Address, Port);
                         }
                     }
                 }
