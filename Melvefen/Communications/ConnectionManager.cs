@@ -279,8 +279,8 @@ namespace Melvefen.Communications
         {
             // Looks up the remote profile through the web service by its reference value. A
             // network or service error from this call is not caught here.
-            CyleRia.WSInformation.ProfileInformationService pNew = new CyleRia.WSInformation.ProfileInformationService();
-            CyleRia.WSInformation.ProfileInfo TargetProfileFound = pNew.PopulateProfile((int)Reference.Value);
+            CyleRia.WSInformation.ProfileInformationService profileService = new CyleRia.WSInformation.ProfileInformationService();
+            CyleRia.WSInformation.ProfileInfo TargetProfileFound = profileService.PopulateProfile((int)Reference.Value);
             {
                 List<IPEndPoint> EndPointList = new List<IPEndPoint>();
                 if (TargetProfileFound!=null)
