@@ -26,10 +26,7 @@ namespace Melvefen.Client.Settings
 		{
 			try
 			{
-				// This array is replaced on the next line; GetBytes allocates its own buffer sized
-				// to the UTF-8 length, which can exceed data.Length.
-				byte[] encData_byte = new byte[data.Length];
-				encData_byte = System.Text.Encoding.UTF8.GetBytes(data);
+				byte[] encData_byte = System.Text.Encoding.UTF8.GetBytes(data);
 				string encodedData = Convert.ToBase64String(encData_byte);
 				return encodedData;
 			}
