@@ -108,7 +108,7 @@ namespace LorraRa
         private void edtUserName_KeyUp(object sender, KeyEventArgs e)
         {
             // Enter submits only when Sign in is enabled.
-            if (btnOK.Enabled && e.KeyValue == 13)
+            if (btnOK.Enabled && e.KeyCode == Keys.Enter)
             {
                 e.SuppressKeyPress = true;
                 btnOK.PerformClick();
@@ -117,7 +117,7 @@ namespace LorraRa
 
         private void edtPassword_KeyUp(object sender, KeyEventArgs e)
         {
-            if (btnOK.Enabled && e.KeyValue == 13)
+            if (btnOK.Enabled && e.KeyCode == Keys.Enter)
             {
                 e.SuppressKeyPress = true;
                 btnOK.PerformClick();

@@ -2941,8 +2941,7 @@ namespace LorraRa
 		{
 			if (BtnAddTags.Enabled)
 			{
-				// KeyValue 13 is the Enter key.
-				if (e.KeyValue == (int)13)
+				if (e.KeyCode == Keys.Enter)
 				{
 					e.SuppressKeyPress = true;
 					BtnAddTags.PerformClick();
