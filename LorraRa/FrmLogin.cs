@@ -171,11 +171,11 @@ namespace LorraRa
                 // 280 wide, loc_x 1630 puts the right edge at 1910, which is within 30, so loc_x
                 // becomes 1640. The right and bottom checks run last, so they win when both edges
                 // are in range.
-                if (((int)System.Math.Abs(((double)loc_x) - mLocation.X)) < snapRange) { loc_x = mLocation.X; }
-                if (((int)System.Math.Abs(((double)loc_y) - mLocation.Y)) < snapRange) { loc_y = mLocation.Y; }
-                if (((int)System.Math.Abs(((double)loc_x) + this.Width - (mSize.Width + mLocation.X))) < snapRange)
+                if (System.Math.Abs(loc_x - mLocation.X) < snapRange) { loc_x = mLocation.X; }
+                if (System.Math.Abs(loc_y - mLocation.Y) < snapRange) { loc_y = mLocation.Y; }
+                if (System.Math.Abs(loc_x + this.Width - (mSize.Width + mLocation.X)) < snapRange)
                 { loc_x = mSize.Width + mLocation.X - this.Width; }
-                if (((int)System.Math.Abs(((double)loc_y) + this.Height - (mSize.Height + mLocation.Y))) < snapRange)
+                if (System.Math.Abs(loc_y + this.Height - (mSize.Height + mLocation.Y)) < snapRange)
                 { loc_y = mSize.Height + mLocation.Y - this.Height; }
                 this.Location = new Point(loc_x, loc_y);
             }

@@ -1182,8 +1182,8 @@ namespace LorraRa
 				differenceX = Control.MousePosition.X - mouseStartingPosition.X;
 				differenceY = Control.MousePosition.Y - mouseStartingPosition.Y;
 
-				newLocationX = (int)(formStartingLocation.X + differenceX);
-				newLocationY = (int)(formStartingLocation.Y + differenceY);
+				newLocationX = formStartingLocation.X + differenceX;
+				newLocationY = formStartingLocation.Y + differenceY;
 
 				Screen sc = Screen.FromControl(this);
 				Rectangle wa = sc.WorkingArea;
@@ -1989,7 +1989,7 @@ namespace LorraRa
 					else
 					{
 						this._EditingFile.ContentRating.Description = "";
-						this._EditingFile.ContentRating.ID = (byte)0;
+						this._EditingFile.ContentRating.ID = 0;
 					}
 
 					if (this._Publisher != null)
