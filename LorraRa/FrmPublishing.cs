@@ -2620,7 +2620,6 @@ namespace LorraRa
 		/// </summary>
 		public System.Collections.ArrayList IPAddresses()
 		{
-			System.Management.ManagementObject ManagementObject;
 			System.Management.PropertyData IPAddress;
 			System.Management.PropertyData DefaultIPGateway;
 
@@ -2632,9 +2631,8 @@ namespace LorraRa
 
 			System.Management.ManagementObjectCollection ManagementObjectCollection = Searcher.Get();
 
-			foreach (System.Management.ManagementObject tempLoopVar_ManagementObject in ManagementObjectCollection)
+			foreach (System.Management.ManagementObject ManagementObject in ManagementObjectCollection)
 			{
-				ManagementObject = tempLoopVar_ManagementObject;
 				IPAddress = ManagementObject.Properties["IPAddress"];
 				DefaultIPGateway = ManagementObject.Properties["DefaultIPGateway"];
 
