@@ -33,7 +33,7 @@ namespace LorraRa
 
 		private Point mouseStartingPosition;
 		private bool PublishingInProgress = false;
-		private string EnvironmentVariable = "LIVE";
+		private string EnvironmentName = "LIVE";
 
 		private bool LogginInInProgess = false;
 
@@ -1307,11 +1307,11 @@ namespace LorraRa
 			this.urlPath = settings.URLPath;
 			if (settings.Environment != null)
 			{
-				this.EnvironmentVariable = settings.Environment;
+				this.EnvironmentName = settings.Environment;
 			}
 			else
 			{
-				this.EnvironmentVariable = "LIVE";
+				this.EnvironmentName = "LIVE";
 			}
 		}
 
@@ -2540,13 +2540,13 @@ namespace LorraRa
 				// LIVE uses Profile\<user>\PublishedFiles.dat. Another environment such as "TEST"
 				// uses Profile\<user>\TESTPublishedFiles.dat, which keeps each environment's list
 				// separate.
-				if (this.EnvironmentVariable == "LIVE")
+				if (this.EnvironmentName == "LIVE")
 				{
 					PublishedDataFile = ApplicationPath + @"Profile\" + authobj.Username + @"\PublishedFiles.dat";
 				}
 				else
 				{
-					PublishedDataFile = ApplicationPath + @"Profile\" + authobj.Username + @"\"+EnvironmentVariable+@"PublishedFiles.dat";
+					PublishedDataFile = ApplicationPath + @"Profile\" + authobj.Username + @"\"+EnvironmentName+@"PublishedFiles.dat";
 				}
 
 				LoadPublishedFiles();
@@ -2879,9 +2879,9 @@ namespace LorraRa
 				MemoryStream memStream = new MemoryStream();
 
 				string name = this.authobj.Username;
-				if ((this.EnvironmentVariable != "LIVE") && (this.EnvironmentVariable != ""))
+				if ((this.EnvironmentName != "LIVE") && (this.EnvironmentName != ""))
 				{
-					name += "/" + this.EnvironmentVariable.ToUpper();
+					name += "/" + this.EnvironmentName.ToUpper();
 				}
 
 				System.Text.Encoding encode = Encoding.GetEncoding("UTF-16");
