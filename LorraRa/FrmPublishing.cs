@@ -33,7 +33,7 @@ namespace LorraRa
 
 		private Point mouseStartingPosition;
 		private bool PublishingInProgress = false;
-		private string EnvironmentVariable = "LIVE";
+		private string EnvironmentName = "LIVE";
 
 		private bool LogginInInProgess = false;
 
@@ -1182,8 +1182,8 @@ namespace LorraRa
 				differenceX = Control.MousePosition.X - mouseStartingPosition.X;
 				differenceY = Control.MousePosition.Y - mouseStartingPosition.Y;
 
-				newLocationX = (int)(formStartingLocation.X + differenceX);
-				newLocationY = (int)(formStartingLocation.Y + differenceY);
+				newLocationX = formStartingLocation.X + differenceX;
+				newLocationY = formStartingLocation.Y + differenceY;
 
 				Screen sc = Screen.FromControl(this);
 				Rectangle wa = sc.WorkingArea;
@@ -1307,11 +1307,11 @@ namespace LorraRa
 			this.urlPath = settings.URLPath;
 			if (settings.Environment != null)
 			{
-				this.EnvironmentVariable = settings.Environment;
+				this.EnvironmentName = settings.Environment;
 			}
 			else
 			{
-				this.EnvironmentVariable = "LIVE";
+				this.EnvironmentName = "LIVE";
 			}
 		}
 
@@ -1989,7 +1989,7 @@ namespace LorraRa
 					else
 					{
 						this._EditingFile.ContentRating.Description = "";
-						this._EditingFile.ContentRating.ID = (byte)0;
+						this._EditingFile.ContentRating.ID = 0;
 					}
 
 					if (this._Publisher != null)
@@ -2540,13 +2540,13 @@ namespace LorraRa
 				// LIVE uses Profile\<user>\PublishedFiles.dat. Another environment such as "TEST"
 				// uses Profile\<user>\TESTPublishedFiles.dat, which keeps each environment's list
 				// separate.
-				if (this.EnvironmentVariable == "LIVE")
+				if (this.EnvironmentName == "LIVE")
 				{
 					PublishedDataFile = ApplicationPath + @"Profile\" + authobj.Username + @"\PublishedFiles.dat";
 				}
 				else
 				{
-					PublishedDataFile = ApplicationPath + @"Profile\" + authobj.Username + @"\"+EnvironmentVariable+@"PublishedFiles.dat";
+					PublishedDataFile = ApplicationPath + @"Profile\" + authobj.Username + @"\"+EnvironmentName+@"PublishedFiles.dat";
 				}
 
 				LoadPublishedFiles();
@@ -2620,7 +2620,6 @@ namespace LorraRa
 		/// </summary>
 		public System.Collections.ArrayList IPAddresses()
 		{
-			System.Management.ManagementObject ManagementObject;
 			System.Management.PropertyData IPAddress;
 			System.Management.PropertyData DefaultIPGateway;
 
@@ -2632,9 +2631,8 @@ namespace LorraRa
 
 			System.Management.ManagementObjectCollection ManagementObjectCollection = Searcher.Get();
 
-			foreach (System.Management.ManagementObject tempLoopVar_ManagementObject in ManagementObjectCollection)
+			foreach (System.Management.ManagementObject ManagementObject in ManagementObjectCollection)
 			{
-				ManagementObject = tempLoopVar_ManagementObject;
 				IPAddress = ManagementObject.Properties["IPAddress"];
 				DefaultIPGateway = ManagementObject.Properties["DefaultIPGateway"];
 
@@ -2881,9 +2879,9 @@ namespace LorraRa
 				MemoryStream memStream = new MemoryStream();
 
 				string name = this.authobj.Username;
-				if ((this.EnvironmentVariable != "LIVE") && (this.EnvironmentVariable != ""))
+				if ((this.EnvironmentName != "LIVE") && (this.EnvironmentName != ""))
 				{
-					name += "/" + this.EnvironmentVariable.ToUpper();
+					name += "/" + this.EnvironmentName.ToUpper();
 				}
 
 				System.Text.Encoding encode = Encoding.GetEncoding("UTF-16");
@@ -2941,8 +2939,7 @@ namespace LorraRa
 		{
 			if (BtnAddTags.Enabled)
 			{
-				// KeyValue 13 is the Enter key.
-				if (e.KeyValue == (int)13)
+				if (e.KeyCode == Keys.Enter)
 				{
 					e.SuppressKeyPress = true;
 					BtnAddTags.PerformClick();

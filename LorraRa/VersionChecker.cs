@@ -1,111 +1,114 @@
+using System;
+using System.Windows.Forms;
+using Melvefen.Logging;
+using Melvefen.WebServices.Exceptions;
+using LorraRa.VersionControlService;
+
 namespace LorraRa
 {
-    public class InternalVersion
+    /// <summary>
+    /// Compares the installed version with the latest released version from the online service and
+    /// builds the update dialog when one is needed.
+    /// </summary>
+    static class VersionChecker
     {
-        private int _majorVersion;
-        public int MajorVersion
+        public static Version GetApplicationVersion()
         {
-            get { return (_majorVersion); }
-            set { _majorVersion = value; }
+            // Version's constructor throws if ProductVersion is not in dotted numeric form.
+            Version version = new Version(Application.ProductVersion);
+            return version;
         }
 
-        private int _minorVersion;
-        public int MinorVersion
+        private static ApplicationVersion GetWebApplicationVersion()
         {
-            get { return (_minorVersion); }
-            set { _minorVersion = value; }
-        }
+            ApplicationVersion version = null;
 
-        private int _revision;
-        public int Revision
-        {
-            get { return (_revision); }
-            set { _revision = value; }
-        }
-
-        private int _build;
-        public int Build
-        {
-            get { return (_build); }
-            set { _build = value; }
-        }
-   }
-
-    public class VersionCheckerResponse
-    {
-        private string _URL = "";
-        public string URL
-        {
-            get { return (_URL); }
-            set { _URL = value; }
-        }
-
-        private InternalVersion _applicationVersion = new InternalVersion();
-        public InternalVersion ApplicationVersion
-        {
-            get { return (_applicationVersion); }
-            set { _applicationVersion = value; }
-        }
-
-        private InternalVersion _webVersion = new InternalVersion();
-        public InternalVersion WebVersion
-        {
-            get { return (_webVersion); }
-            set { _webVersion = value; }
-        }
-
-        private string _feature1;
-
-        public string Feature1
-        {
-            get { return _feature1; }
-            set { _feature1 = value; }
-        }
-        private string _feature2;
-
-        public string Feature2
-        {
-            get { return _feature2; }
-            set { _feature2 = value; }
-        }
-        private string _feature3;
-
-        public string Feature3
-        {
-            get { return _feature3; }
-            set { _feature3 = value; }
-        }
-        public bool UpdateRequired
-        {
-            get 
+            try
             {
-                bool updateRequired = (_webVersion.MajorVersion > _applicationVersion.MajorVersion) ||
-                                    ((_webVersion.MajorVersion == _applicationVersion.MajorVersion) && _webVersion.MinorVersion > _applicationVersion.MinorVersion) ||
-                                    ((_webVersion.MajorVersion == _applicationVersion.MajorVersion) && _webVersion.MinorVersion == _applicationVersion.MinorVersion && _webVersion.Revision > _applicationVersion.Revision);
-
-                return (updateRequired);
+                var versionControl = new AppUtilityServiceWse();
+                version = versionControl.GetAppComponentVersion(1);
             }
+            catch (Exception e)
+            {
+                // Only a failure nested two levels deep is mapped to an authorisation error and
+                // rethrown as a plain Exception carrying that error's name; any other failure is
+                // logged and null is returned.
+                if ((e.InnerException != null) && (e.InnerException.InnerException != null))
+                {
+                    AuthorisationErrorType error = AuthorisationExceptionHandler.processException(e.InnerException.InnerException.Message);
+                    throw new Exception(error.ToString());
+                }
+                else
+                {
+                    Log.Exception("Version Control Checker: GetWebApplicationVersion", e);
+                }
+            }
+
+            return version;
         }
 
-        public VersionCheckerResponse()
-        { }
-    }
-
-    public class UpdateCheckResponse
-    {
-        private bool _continueRunning=true;
-        public bool ContinueRunning
+        public static VersionCheckerResponse CheckForUpdatedVersion()
         {
-            get { return _continueRunning; }
-            set { _continueRunning = value; }
+            VersionCheckerResponse response = null;
+
+            try
+            {
+                ApplicationVersion WebVersion = GetWebApplicationVersion();
+                Version applicationVersion = GetApplicationVersion();
+
+                // A null web version means the service call failed, so the method returns null
+                // instead of a partial response.
+                if (WebVersion != null && applicationVersion != null)
+                {
+
+                    response = new VersionCheckerResponse();
+                    response.ApplicationVersion.MajorVersion = applicationVersion.Major;
+                    response.ApplicationVersion.MinorVersion = applicationVersion.Minor;
+                    response.ApplicationVersion.Revision = applicationVersion.Revision;
+                    response.ApplicationVersion.Build = applicationVersion.Build;
+                    response.WebVersion.MajorVersion = WebVersion.VersionNo.Major;
+                    response.WebVersion.MinorVersion = WebVersion.VersionNo.Minor;
+                    response.WebVersion.Revision = WebVersion.VersionNo.Revision;
+                    response.Feature1 = WebVersion.Feature1;
+                    response.Feature2 = WebVersion.Feature2;
+                    response.Feature3 = WebVersion.Feature3;
+                    response.URL = WebVersion.URL;
+                }
+
+            }
+            catch (Exception e)
+            {
+                throw e;
+            }
+
+            return response;
         }
 
-        private string _gottoURL = "";
-        public string GottoURL
+        public static UpdateForm DisplayUpdateRequired(VersionCheckerResponse VersionResponse)
         {
-            get { return _gottoURL; }
-            set { _gottoURL = value; }
+            // Callers must pass a non-null response, though CheckForUpdatedVersion can return
+            // null; this method returns null when no update is required.
+            if (VersionResponse.UpdateRequired)
+            {
+                UpdateForm updateForm = new UpdateForm();
+
+                // The text reads Major.Minor.Build.Revision, for example 3.2.0.7.
+                updateForm.Version = VersionResponse.WebVersion.MajorVersion.ToString() + "." +
+                    VersionResponse.WebVersion.MinorVersion.ToString() + "." +
+                    VersionResponse.WebVersion.Build.ToString() + "." +
+                    VersionResponse.WebVersion.Revision.ToString();
+
+                updateForm.Feature1 = VersionResponse.Feature1;
+                updateForm.Feature2 = VersionResponse.Feature2;
+                updateForm.Feature3 = VersionResponse.Feature3;
+
+                return updateForm;
+            }
+            else
+            {
+                return null;
+            }
+
         }
     }
-
 }
