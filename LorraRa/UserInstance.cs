@@ -1,5 +1,7 @@
 using System;
 using System.Diagnostics;
+using System.IO;
+using System.Windows.Forms;
 using Melvefen.Client.Settings;
 
 namespace LorraRa
@@ -27,7 +29,7 @@ namespace LorraRa
             Process current = Process.GetCurrentProcess();
             try
             {
-                if (id != 0 && id != current.Id && Process.GetProcessById(id).ProcessName == current.ProcessName)
+                if (id != 0 && id != current.Id && RunsThisProgram(Process.GetProcessById(id)))
                 {
                     return new IntPtr(usersettings.Retrieve("Settings", "InstanceWindow", 0));
                 }
@@ -36,6 +38,23 @@ namespace LorraRa
             {
             }
             return IntPtr.Zero;
+        }
+
+        /// <summary>
+        /// Whether the process has this program's file loaded. Its name is not enough: under Mono
+        /// another process is named after the runtime, not the program.
+        /// </summary>
+        private static bool RunsThisProgram(Process process)
+        {
+            string program = Path.GetFileName(Application.ExecutablePath);
+            foreach (ProcessModule module in process.Modules)
+            {
+                if (String.Compare(module.ModuleName, program, true) == 0)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
     }
 }
