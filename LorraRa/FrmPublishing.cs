@@ -1506,14 +1506,14 @@ namespace LorraRa
 			}
 			else
 			{
-				// A real exit logs out first and hides the tray icon, but only when a user id
-				// above zero shows a session exists.
+				// A real exit logs out first, but only when a user id above zero shows a session
+				// exists, and hides the tray icon either way.
 				if ((authobj != null) && (authobj.UserID > 0))
 				{
 					DoLogOut(AuthorisationErrorType.notKnown);
-					this.TrayNotifyIcon.Visible = false;
 					e.Cancel = false;
 				}
+				this.TrayNotifyIcon.Visible = false;
 			}
 		}
 
