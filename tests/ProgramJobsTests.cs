@@ -414,6 +414,42 @@ namespace Tests
             app.Start();
         }
 
+        [Fact]
+        public void ExitAfterLogOutTakesTheTrayIconAway()
+        {
+            app.SignedIn();
+            app.Later(() => ((ToolStripMenuItem)app.Field("mnu_LogOut")).PerformClick());
+            Until(() => !app.LoggedIn);
+            NotifyIcon icon = (NotifyIcon)app.Field("TrayNotifyIcon");
+            bool shownAtClose = true;
+            app.On(() => app.Main.FormClosed += (s, e) => shownAtClose = icon.Visible);
+            app.Exit();
+            Assert.False(shownAtClose);
+            app.Start();
+        }
+
+        [Fact]
+        public void ASecondStartEndsAtOnceAndLeavesTheFirstRunning()
+        {
+            Melvefen.Client.Settings.UsersettingsObject settings = new Melvefen.Client.Settings.UsersettingsObject();
+            settings.Store("Settings", "InstanceProcess", 0);
+            Func<System.Diagnostics.Process> start = () => System.Diagnostics.Process.Start("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LorraRa.exe") + "\"");
+            System.Diagnostics.Process first = start(), second = null;
+            try
+            {
+                ProgramFixture.Until(() => settings.Retrieve("Settings", "InstanceProcess", 0) == first.Id, 30000);
+                second = start();
+                Assert.True(second.WaitForExit(15000));
+                Assert.False(first.HasExited);
+                Assert.Equal(first.Id, settings.Retrieve("Settings", "InstanceProcess", 0));
+            }
+            finally
+            {
+                foreach (System.Diagnostics.Process p in new[] { first, second })
+                    if (p != null && !p.HasExited) p.Kill();
+            }
+        }
+
         /// <summary>Whether Mono's X11 driver has the form's window mapped, whatever Visible reads.</summary>
         static bool Mapped(Control c)
         {
